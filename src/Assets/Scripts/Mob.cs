@@ -18,6 +18,15 @@ public class Mob
         Credits
     }
 
+    public enum Effect
+    {
+        HpRegen = HealEffect,
+        TimeAdd = SpeedEffect,
+        DefenceAdd = DefenceEffect,
+        MeleeAdd = AccuracyEffect,
+        Poison = BleedingEffect
+    }
+
     #endregion
 
     #region Constants

@@ -90,6 +90,13 @@ public class GuiInterface : MonoBehaviour {
 	public static bool Focus = false;
 	public static bool SaveDebug = false;
 
+	public enum Drawings {
+		StandartBorder = 97, StandartTimeTurnBar = 98, StandartLifeBar = 99, StandartEnergyBar = 100, StandartLifeBarScale = 101,
+		RedTeam = 151, GreenTeam = 152, BigTorso = 164, BigHead = 165, BigArms = 166, BigLegs = 167, BigLegsUp = 168, BigLegsDown = 169,
+		HpRegenEffect = 171, PoisonedEffect = 172, StrongAndStamina = 173, BrutalDamage = 174,
+		BigLifeBar = 183, BigEnergyBar = 184, BigTimeTurnBar = 185, BigLifeBarCostVisualise = 186, TooltipsFrame = 187
+	}
+
 	void ShowLeaderboard() {
 		DialogBox.AddDialogBox(string.Empty, null, null, null, null, 0, 0, (x, y, sizex, sizey) => {
 			StartGame.Self.LeaderBord.DrawGUI();

@@ -1,0 +1,38 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// The scene's audio: the music source, the effects source and the music clips; effects load from Resources/Sounds.
+/// </summary>
+public class Sounds : MonoBehaviour
+{
+	public static Sounds Self;
+	public AudioSource Source;
+	public AudioSource SourceSounds;
+	public AudioClip[] Music;
+	public float MusicVolumeDown = 1f;
+
+	static Dictionary<string, AudioClip> sounds = new Dictionary<string, AudioClip>();
+
+	void Awake()
+	{
+		Self = this;
+	}
+
+	void Update()
+	{
+		Source.volume = StartGame.MusicVolume * MusicVolumeDown;
+		SourceSounds.volume = StartGame.SoundVolume;
+	}
+
+	public static AudioClip GetSound(string name)
+	{
+		AudioClip clip;
+		if (!sounds.TryGetValue(name, out clip))
+		{
+			clip = Resources.Load("Sounds/" + name) as AudioClip;
+			sounds[name] = clip;
+		}
+		return clip;
+	}
+}

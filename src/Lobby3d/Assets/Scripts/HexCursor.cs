@@ -1,0 +1,31 @@
+using UnityEngine;
+
+/// <summary>
+/// On the player's turn, a click on a hex opens the action menu on that cell.
+/// </summary>
+public class HexCursor : MonoBehaviour
+{
+	public static HexCursor Self;
+	public Camera Camera0;
+
+	void Awake()
+	{
+		Self = this;
+	}
+
+	void Update()
+	{
+		if (!StartGame.Player1.YouTurn || StartGame.Player1.Status != Mob.BasicStatus.OnLocation || !DialogBox.Check() || ActionMenu.ActionMenu0.Enable)
+		{
+			return;
+		}
+		MyUtils.PushString cell = new MyUtils.PushString(Mouse.trueUpObjName);
+		int? x = cell.UnpackInt("i");
+		int? y = cell.UnpackInt("j");
+		if (x.HasValue && y.HasValue)
+		{
+			Vector2i coord = new Vector2i(x.Value, y.Value);
+			ActionMenu.ActionMenu0.Open(coord, Lobby.self.CurrentLocation.GetTypeForAvailableCellActions(coord));
+		}
+	}
+}

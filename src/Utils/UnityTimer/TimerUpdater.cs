@@ -1,0 +1,43 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace UnityTimer
+{
+	/// <summary>
+	/// The hidden object that ticks the timers each frame; the first timer makes it.
+	/// </summary>
+	public class TimerUpdater : MonoBehaviour
+	{
+		static TimerUpdater self;
+		static List<Func<bool>> timers = new List<Func<bool>>();
+
+		public static void Add(Func<bool> tick)
+		{
+			if (self == null)
+			{
+				timers = new List<Func<bool>>();
+				GameObject go = new GameObject("TimerUpdater");
+				DontDestroyOnLoad(go);
+				self = go.AddComponent<TimerUpdater>();
+			}
+			timers.Add(tick);
+		}
+
+		void Update()
+		{
+			foreach (Func<bool> tick in timers.ToArray())
+			{
+				try
+				{
+					if (tick()) timers.Remove(tick);
+				}
+				catch (Exception e)
+				{
+					timers.Remove(tick);
+					Debug.LogError(e);
+				}
+			}
+		}
+	}
+}
