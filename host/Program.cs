@@ -71,7 +71,7 @@ namespace Host
 		public static void Press(string text)
 		{
 			DrawnControl button = Find(text);
-			if (button == null) throw new ArgumentException("no button with " + text);
+			if (button == null) throw new ArgumentException("no button with " + text + "; buttons: " + string.Join(", ", GUI.LastFrame.Where(c => c.Kind == "Button").Select(c => c.PlainText)));
 			Click(button.Rect.center.x, button.Rect.center.y);
 		}
 

@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Reflection.Emit;
 using System.Runtime.CompilerServices;
 using UnityEngine;
 using Xunit;
@@ -18,7 +19,12 @@ public static class Game
 		foreach (Type type in typeof(StartGame).Assembly.GetTypes())
 		{
 			if (type.TypeInitializer == null || type.IsGenericTypeDefinition || type.GetCustomAttribute<CompilerGeneratedAttribute>() != null) continue;
-			type.TypeInitializer.Invoke(null, null);
+			// Invoking a type initializer through reflection does nothing once it has run; a call from IL runs it again.
+			DynamicMethod reset = new DynamicMethod("reset", null, null, type, true);
+			ILGenerator il = reset.GetILGenerator();
+			il.Emit(OpCodes.Call, type.TypeInitializer);
+			il.Emit(OpCodes.Ret);
+			((Action)reset.CreateDelegate(typeof(Action)))();
 		}
 	}
 
