@@ -113,6 +113,10 @@ namespace Host
 				if (c.Kind == "Texture" || c.Kind != "Box" && c.PlainText.Trim().Length == 0 && string.IsNullOrEmpty(c.Tooltip) && c.Kind != "Button") continue;
 				output.WriteLine(c);
 			}
+			foreach (TextMesh text in Engine.FindObjects<TextMesh>())
+			{
+				if (text.gameObject.activeInHierarchy && text.text.Length > 0) output.WriteLine("Text3D " + text.name + " " + text.text);
+			}
 		}
 
 		public static void Run(string command)

@@ -30,7 +30,15 @@ namespace Host
 			GameObject model = new GameObject(name);
 			if (parent != null) model.transform.parent = parent;
 			Add<Renderer>(model).sharedMaterial.name = "BodyNaked_Def";
+			Add<Renderer>(Child("HeadMesh", model.transform)).sharedMaterial.name = "Head_Def";
 			VisualEuipment visual = Add<VisualEuipment>(model);
+			visual.BodyMaterials = new Material[5];
+			visual.HeadMaterials = new Material[5];
+			for (int i = 0; i < 5; i++)
+			{
+				visual.BodyMaterials[i] = new Material { name = "BodyNaked_" + i };
+				visual.HeadMaterials[i] = new Material { name = "Head_" + i };
+			}
 			GameObject[] parts = new GameObject[bodyParts.Length];
 			for (int i = 0; i < parts.Length; i++) parts[i] = Child(bodyParts[i], model.transform);
 			visual.BodyParts = parts;

@@ -52,6 +52,40 @@ public static class Game
 		Host.Program.Wait(seconds);
 	}
 
+	public static void Click(DrawnControl control)
+	{
+		Host.Program.Click(control.Rect.center.x, control.Rect.center.y);
+	}
+
+	public static DrawnControl[] Controls(string style)
+	{
+		return GUI.LastFrame.Where(c => c.Style == style).ToArray();
+	}
+
+	// A saved slot as Mob.Save writes it, with the days and the opened map kept beside it.
+	public static string SavedSlot(int slot, string record, int days = 0, string openMap = "")
+	{
+		return "slot" + slot + "\t" + record + "\nDays" + slot + "\t" + days + "\nOpenMap" + slot + "\t" + openMap + "\n";
+	}
+
+	public static void Continue(string prefsText, int slot = 0)
+	{
+		Start(prefsText);
+		Click(GUI.LastFrame.Where(c => c.PlainText.StartsWith("CONTINUE")).ElementAt(slot));
+		Wait(0.2f);
+	}
+
+	// Goes through the game-mode dialog and the intro comic to the first room's battle.
+	public static void NewGame(string mode = "normal")
+	{
+		Press("New game");
+		Wait(0.1f);
+		Press(mode);
+		Wait(0.2f);
+		for (int page = 0; page < 3; page++) Host.Program.Click(500, 500);
+		Wait(0.5f);
+	}
+
 	public static string[] Errors()
 	{
 		return Engine.Log.Where(l => l.StartsWith("Exception") || l.StartsWith("Error")).ToArray();

@@ -48,7 +48,7 @@ namespace UnityEngine
 	// One control that a frame drew: its kind, its rectangle on the screen, its text and its tooltip.
 	public class DrawnControl
 	{
-		public string Kind, Text, Tooltip;
+		public string Kind, Text, Tooltip, Style;
 		public Rect Rect;
 		public bool Enabled;
 		public string PlainText { get { return Regex.Replace(Text ?? "", "<[^>]*>", ""); } }
@@ -103,10 +103,10 @@ namespace UnityEngine
 			return new Rect(p.x, p.y, s.x, s.y);
 		}
 
-		static bool Record(string kind, Rect rect, string text, string tip = null)
+		static bool Record(string kind, Rect rect, string text, string tip = null, GUIStyle style = null)
 		{
 			Rect s = Screen(rect);
-			drawing.Add(new DrawnControl { Kind = kind, Rect = s, Text = text, Tooltip = tip, Enabled = enabled });
+			drawing.Add(new DrawnControl { Kind = kind, Rect = s, Text = text, Tooltip = tip, Enabled = enabled, Style = style == null ? null : style.name });
 			bool under = s.Contains(Input.GuiMouse);
 			if (under && !string.IsNullOrEmpty(tip)) tooltip = tip;
 			return under;
@@ -122,20 +122,20 @@ namespace UnityEngine
 		static string TextOf(Texture2D t) { return t == null ? "" : "[" + t.name + "]"; }
 
 		public static bool Button(Rect r, string text) { return Clicked(Record("Button", r, text)); }
-		public static bool Button(Rect r, string text, GUIStyle style) { return Button(r, text); }
+		public static bool Button(Rect r, string text, GUIStyle style) { return Clicked(Record("Button", r, text, null, style)); }
 		public static bool Button(Rect r, Texture2D image) { return Clicked(Record("Button", r, TextOf(image))); }
-		public static bool Button(Rect r, Texture2D image, GUIStyle style) { return Button(r, image); }
+		public static bool Button(Rect r, Texture2D image, GUIStyle style) { return Clicked(Record("Button", r, TextOf(image), null, style)); }
 		public static bool Button(Rect r, GUIContent c) { return Clicked(Record("Button", r, c.text + TextOf(c.image), c.tooltip)); }
-		public static bool Button(Rect r, GUIContent c, GUIStyle style) { return Button(r, c); }
+		public static bool Button(Rect r, GUIContent c, GUIStyle style) { return Clicked(Record("Button", r, c.text + TextOf(c.image), c.tooltip, style)); }
 
 		public static bool RepeatButton(Rect r, string text, GUIStyle style)
 		{
-			bool under = Record("RepeatButton", r, text);
+			bool under = Record("RepeatButton", r, text, null, style);
 			return under && enabled && (Input.GetMouseButton(0) || Input.GetMouseButtonUp(0));
 		}
 
 		public static void Label(Rect r, string text) { Record("Label", r, text); }
-		public static void Label(Rect r, string text, GUIStyle style) { Record("Label", r, text); }
+		public static void Label(Rect r, string text, GUIStyle style) { Record("Label", r, text, null, style); }
 		public static void Label(Rect r, Texture2D image) { Record("Label", r, TextOf(image)); }
 		public static void Label(Rect r, GUIContent c) { Record("Label", r, c.text + TextOf(c.image), c.tooltip); }
 		public static void Label(Rect r, GUIContent c, GUIStyle style) { Label(r, c); }
