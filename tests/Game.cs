@@ -57,6 +57,13 @@ public static class Game
 		Host.Program.Click(control.Rect.center.x, control.Rect.center.y);
 	}
 
+	// The item's row in the town's lists: the tap button that holds the item's name.
+	public static DrawnControl TapButtonOf(string name)
+	{
+		DrawnControl label = GUI.LastFrame.First(c => c.Kind == "Label" && c.PlainText.Contains(name));
+		return Controls("SpecialTapButton").First(c => c.Rect.y <= label.Rect.y && label.Rect.y < c.Rect.y + c.Rect.height);
+	}
+
 	public static DrawnControl[] Controls(string style)
 	{
 		return GUI.LastFrame.Where(c => c.Style == style).ToArray();

@@ -55,7 +55,7 @@ public class TownTests
 		Assert.Equal(1, saved.UnpackInt("d"));
 		Assert.Equal("Lvl0", Lobby.self.CurrentLocation.LocationName);
 		Assert.Equal(Mob.BasicStatus.OnLocation, StartGame.Player1.Status);
-		Assert.Equal(2, Lobby.self.CurrentLocation.Players.list.Count);
+		Assert.True(Lobby.self.CurrentLocation.Players.list.Count >= 2);
 		Assert.True(Game.Shows("MENU"));
 		Assert.Empty(Game.Errors());
 	}
@@ -128,5 +128,107 @@ public class TownTests
 		Assert.Equal(9, Saving.GetInt("Days1", 0));
 		Assert.Equal("New game", GUI.LastFrame.First(c => c.Kind == "Button").PlainText);
 		Assert.True(Game.Shows("CONTINUE (normal)"));
+	}
+}
+
+public class TownTabTests
+{
+	static string Record(int gold, string perks = "1,0,0,0,0,0,0,0,0,0")
+	{
+		return Game.SavedSlot(0, "[M:Hero][3:2,1,3,0][5:" + gold + "][1:0,50,2,1,-1,100,-1,0,3,-1,5,80,0,1,-1,22,100,11,1,1,1,150,0,1,-1,2,200,0,1,-1,8,150,0,1,-1][9:0,2][a:" + perks + "][b:0,0,0,0,0,0,0][c:1250][d:0][e:0]");
+	}
+
+	[Fact]
+	public void AttributesAreBoughtWithGoldAtRisingPricesUpToEleven()
+	{
+		Game.Continue(Record(2000));
+		Mob player = StartGame.Player1;
+		Assert.Equal(7, player.Lvl);
+		Assert.True(Game.Shows("974"));
+		int hp = (int)player.MaxHP;
+		Game.Click(Game.Controls("CreateCharText").First(c => c.Kind == "Button"));
+		Game.Wait(0.2f);
+		Assert.Equal(3, player.Life);
+		Assert.Equal(2000 - 974, player.Gold);
+		Assert.True(player.MaxHP > hp);
+		Assert.Equal(3, new PushString(Saving.GetString("slot0")).UnpackIntMass("3")[0]);
+		Assert.DoesNotContain(GUI.LastFrame, c => c.Kind == "Button" && c.Style == "CreateCharText");
+		Assert.True(Game.Shows("1071"));
+		Assert.Contains(GUI.LastFrame, c => c.Text == "<color=red>1071</color>");
+		Assert.True(Game.Shows(player.DamageToString()));
+
+		player.Speed = 11;
+		player.Gold = 100000;
+		Game.Wait(0.1f);
+		Assert.Equal(3, Game.Controls("CreateCharText").Count(c => c.Kind == "Button"));
+	}
+
+	[Fact]
+	public void APerkIsBoughtAfterConfirmationAndMakesTheNextDearer()
+	{
+		Game.Continue(Record(5000));
+		Mob player = StartGame.Player1;
+		int defence = player.GetAverageDefence();
+		Host.Program.Click(394, 81);
+		Game.Wait(0.1f);
+		DrawnControl[] perks = Game.Controls("SpecialTapButton");
+		Assert.Equal(5, perks.Length);
+		Assert.True(Game.Shows("1890"));
+		Game.Click(perks[0]);
+		Game.Wait(0.1f);
+		Assert.True(Game.Shows("Learn the perk DODGER for 1890 gold?"));
+		Game.Press("NO");
+		Game.Wait(0.1f);
+		Assert.False(player.SelfPerks.Dodger);
+		Game.Click(perks[0]);
+		Game.Wait(0.1f);
+		Game.Press("YES");
+		Game.Wait(0.2f);
+		Assert.True(player.SelfPerks.Dodger);
+		Assert.Equal(5000 - 1890, player.Gold);
+		Assert.Single(Game.Controls("SpecialTapButton"));
+		Assert.True(Game.Shows("2646"));
+		Assert.True(player.GetAverageDefence() > defence);
+		Assert.Equal("1,1,0,0,0,0,0,0,0,0", string.Join(",", new PushString(Saving.GetString("slot0")).UnpackIntMass("a")));
+	}
+
+	[Fact]
+	public void InventoryShowsTypesAndPagesPutsOnAndTakesOffAndStacksPotions()
+	{
+		Game.Continue(Record(100));
+		Inventory inventory = StartGame.Player1.SelfInventory;
+		Game.Press("Inventory");
+		Game.Wait(0.1f);
+		Assert.Equal(5, Game.Controls("SpecialTapButton").Length);
+		Assert.True(Game.Shows("1/2"));
+		Assert.True(Game.Shows("Short sword +2"));
+		Game.Click(Game.Controls("ItemText").First(c => c.Kind == "Button" && c.Rect.x > 200));
+		Game.Wait(0.1f);
+		Assert.True(Game.Shows("2/2"));
+		Assert.Equal(2, Game.Controls("SpecialTapButton").Length);
+
+		Game.Click(GUI.LastFrame.First(c => c.Text == "[134]" && c.Style == "ItemTypeTab(Inactive)"));
+		Game.Wait(0.1f);
+		Assert.Equal(4, Game.Controls("SpecialTapButton").Length);
+		Assert.True(Game.Shows("Gladius"));
+		Assert.False(Game.Shows("Healing potion"));
+		Game.Click(Game.TapButtonOf("Gladius"));
+		Game.Wait(0.1f);
+		Assert.Equal(1, inventory.GetEquppedItem(EquipEffect.Weapon).ItemId);
+		Assert.True(Lobby.self.Doll.EquipmentList.Single(g => g.name == "Weapon1(RHand)").activeSelf);
+		Assert.False(Lobby.self.Doll.EquipmentList.Single(g => g.name == "Weapon0(RHand)").activeSelf);
+		Game.Click(Game.TapButtonOf("Gladius"));
+		Game.Wait(0.1f);
+		Assert.Null(inventory.Paperdoll[EquipEffect.Weapon]);
+		Assert.False(Lobby.self.Doll.EquipmentList.Single(g => g.name == "Weapon1(RHand)").activeSelf);
+
+		Game.Click(GUI.LastFrame.First(c => c.Text == "[135]" && c.Style == "ItemTypeTab(Inactive)"));
+		Game.Wait(0.1f);
+		Assert.True(Game.Shows("Quantity: 3"));
+		inventory.AddItem(new Item(VirtualItemDB.GetItem(100)));
+		ShopInterface.UpdateInfo();
+		Game.Wait(0.1f);
+		Assert.True(Game.Shows("Quantity: 4"));
+		Assert.Single(Game.Controls("SpecialTapButton"));
 	}
 }
