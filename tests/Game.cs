@@ -18,7 +18,12 @@ public static class Game
 	{
 		foreach (Type type in typeof(StartGame).Assembly.GetTypes())
 		{
-			if (type.TypeInitializer == null || type.IsGenericTypeDefinition || type.GetCustomAttribute<CompilerGeneratedAttribute>() != null) continue;
+			if (type.IsGenericTypeDefinition || type.GetCustomAttribute<CompilerGeneratedAttribute>() != null) continue;
+			foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+			{
+				if (!field.IsLiteral && !field.IsInitOnly) field.SetValue(null, field.FieldType.IsValueType ? Activator.CreateInstance(field.FieldType) : null);
+			}
+			if (type.TypeInitializer == null) continue;
 			// Invoking a type initializer through reflection does nothing once it has run; a call from IL runs it again.
 			DynamicMethod reset = new DynamicMethod("reset", null, null, type, true);
 			ILGenerator il = reset.GetILGenerator();

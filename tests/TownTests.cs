@@ -232,3 +232,149 @@ public class TownTabTests
 		Assert.Single(Game.Controls("SpecialTapButton"));
 	}
 }
+
+public class ShopAndForgeTests
+{
+	static string Record(int gold, string portals = "0,0,0,0,0,0,0", int chaos = 0)
+	{
+		return Game.SavedSlot(0, "[M:Hero][3:2,1,3,0][5:" + gold + "][1:0,50,2,1,-1,100,-1,0,3,-1,5,80,0,1,-1,22,100,11,1,1,1,150,0,1,-1,2,200,0,1,-1][9:0,2][a:0][b:" + portals + "][c:1250][d:" + chaos + "][e:0]");
+	}
+
+	static void Tab(int x)
+	{
+		Host.Program.Click(40 + x + 86, 100 - 36 + 18);
+		Game.Wait(0.1f);
+	}
+
+	[Fact]
+	public void ShopBuysAfterConfirmationSellsForAThirdAndBuysBack()
+	{
+		Game.Continue(Record(500));
+		Mob player = StartGame.Player1;
+		Game.Press("Shop");
+		Game.Wait(0.1f);
+		Assert.True(Game.Shows("1/3"));
+		Game.Click(Game.TapButtonOf("Gladius"));
+		Game.Wait(0.1f);
+		Assert.True(Game.Shows("Gladius for 150 gold?"));
+		Game.Press("YES");
+		Game.Wait(0.2f);
+		Assert.Equal(350, player.Gold);
+		Assert.Equal(2, player.SelfInventory.Items.Count(i => i.ItemId == 1));
+		Game.Click(Game.TapButtonOf("Broadsword"));
+		Game.Wait(0.1f);
+		Assert.True(Game.Shows("Not enough money."));
+		Game.Press("OK");
+		Game.Wait(0.1f);
+
+		Tab(268);
+		Assert.True(Game.Shows("Broadsword"));
+		Game.Click(Game.TapButtonOf("Broadsword"));
+		Game.Wait(0.1f);
+		Assert.True(Game.Shows("Broadsword for 125 gold?"));
+		Game.Press("YES");
+		Game.Wait(0.2f);
+		Assert.Equal(475, player.Gold);
+		Assert.DoesNotContain(player.SelfInventory.Items, i => i.ItemId == 2);
+		Tab(0);
+		Game.Click(GUI.LastFrame.First(c => c.Kind == "Button" && c.Style == "ItemText" && c.Rect.x > 200));
+		Game.Click(GUI.LastFrame.First(c => c.Kind == "Button" && c.Style == "ItemText" && c.Rect.x > 200));
+		Game.Wait(0.1f);
+		Assert.True(Game.Shows("3/3"));
+		Game.Click(Game.TapButtonOf("Broadsword"));
+		Game.Wait(0.1f);
+		Game.Press("YES");
+		Game.Wait(0.2f);
+		Assert.Contains(player.SelfInventory.Items, i => i.ItemId == 2);
+		Assert.Equal(95, player.Gold);
+		Assert.False(Game.Shows("Broadsword"));
+		Assert.False(Game.Shows("Piercer"));
+	}
+
+	[Fact]
+	public void AssortmentGrowsWithShopExperienceHasItsChaosListAndItem28AfterTheFourthPortal()
+	{
+		Game.Continue(Record(400, "0,0,0,1,0,0,0", 1));
+		StartGame.Player1.ShopExp = 7;
+		int[] ids = Shop.Self.GetInventory().Items.Select(i => i.ItemId).ToArray();
+		Assert.Equal(new[] { 1, 22, 27, 23, 100, 2, 5, 28 }, ids);
+		StartGame.Player1.ShopExp = 9;
+		Portals.Chaos = false;
+		Portals.FoundPortals[3] = false;
+		Assert.Equal(new[] { 1, 27, 23, 2, 100, 8, 7, 9, 6 }, Shop.Self.GetInventory().Items.Select(i => i.ItemId).ToArray());
+		Portals.Lvl = 1;
+		Assert.Equal(28, Shop.Self.GetInventory().Items.Last().ItemId);
+	}
+
+	[Fact]
+	public void SoldItemsListKeepsTheLastFive()
+	{
+		Game.ResetStatics();
+		VirtualItemDB.LoadItemDB();
+		StartGame.Player1.ShopExp = 0;
+		Item[] sold = Enumerable.Range(0, 6).Select(i => new Item(VirtualItemDB.GetItem(i))).ToArray();
+		foreach (Item item in sold) Shop.Self.AddSelledItem(item);
+		Assert.Equal(sold.Skip(1), Shop.Self.GetInventory().Items);
+		Assert.True(Shop.Self.RemoveItemFromSelledItem(sold[3]));
+		Assert.False(Shop.Self.RemoveItemFromSelledItem(sold[0]));
+	}
+
+	[Fact]
+	public void ForgeRepairsOneAllOrTheWornAndUpgrades()
+	{
+		Game.Continue(Record(5000));
+		Mob player = StartGame.Player1;
+		Item sword = player.SelfInventory.Items[0];
+		Item jerkin = player.SelfInventory.Items[2];
+		Item falchion = player.SelfInventory.Items[3];
+		falchion.CurrentDurability = 10;
+		Game.Press("Forge");
+		Game.Wait(0.1f);
+		Game.Click(Game.TapButtonOf("Short sword"));
+		Game.Wait(0.1f);
+		int cost = sword.RepairCost;
+		Assert.True(Game.Shows("Short sword +2 for " + cost + " gold?"));
+		Game.Press("YES");
+		Game.Wait(0.2f);
+		Assert.Equal(sword.Durability, sword.CurrentDurability);
+		Assert.Equal(5000 - cost, player.Gold);
+
+		int gold = player.Gold;
+		int worn = jerkin.RepairCost;
+		Game.Press(worn.ToString());
+		Game.Wait(0.1f);
+		Game.Press("YES");
+		Game.Wait(0.2f);
+		Assert.Equal(jerkin.Durability, jerkin.CurrentDurability);
+		Assert.Equal(10, falchion.CurrentDurability);
+		Assert.Equal(gold - worn, player.Gold);
+		gold = player.Gold;
+		int all = falchion.RepairCost;
+		Game.Press(all.ToString());
+		Game.Wait(0.1f);
+		Game.Press("YES");
+		Game.Wait(0.2f);
+		Assert.Equal(falchion.Durability, falchion.CurrentDurability);
+		Assert.Equal(gold - all, player.Gold);
+
+		Tab(268);
+		Item gladius = player.SelfInventory.Items[4];
+		gold = player.Gold;
+		cost = gladius.UpgradeCost;
+		Game.Click(Game.TapButtonOf("Gladius"));
+		Game.Wait(0.1f);
+		Game.Press("YES");
+		Game.Wait(0.2f);
+		Assert.Equal(1, gladius.Upgrade);
+		Assert.Equal(gold - cost, player.Gold);
+
+		Game.Click(Game.TapButtonOf("Falchion +11"));
+		Game.Wait(0.1f);
+		Assert.True(Game.Shows("may break"));
+		UnityEngine.Random.seed = 1;
+		Game.Press("YES");
+		Game.Wait(0.2f);
+		Assert.DoesNotContain(falchion, player.SelfInventory.Items);
+		Assert.True(Game.Shows("The item broke"));
+	}
+}
