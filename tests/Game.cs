@@ -98,6 +98,38 @@ public static class Game
 		Wait(0.5f);
 	}
 
+	public static string Cell(Vector2i cell)
+	{
+		return "[i:" + cell.x + "][j:" + cell.y + "]";
+	}
+
+	// One of the player's turns: an aimed attack on a neighbouring enemy, else a move toward the nearest one.
+	public static void Fight(string action = "Body")
+	{
+		for (int frame = 0; frame < 500 && !(StartGame.Player1.YouTurn && DialogBox.Check()) && StartGame.Player1.Status == Mob.BasicStatus.OnLocation; frame++) Host.Program.Frames(1);
+		if (StartGame.Player1.Status != Mob.BasicStatus.OnLocation) return;
+		Location location = Lobby.self.CurrentLocation;
+		Location.VisualPlayer me = location.GetPlayer();
+		Location.VisualPlayer[] enemies = location.Players.list.Where(p => !p.die && p.Team != me.Team).ToArray();
+		Location.VisualPlayer near = enemies.FirstOrDefault(p => me.Coord.IsHexNeighbor(p.Coord));
+		if (near != null && StartGame.Player1.SP < StartGame.Player1.AttackSpCost)
+		{
+			Host.Program.Pick(Cell(me.Coord));
+			Press("Protect");
+		}
+		else if (near != null)
+		{
+			Host.Program.Pick(Cell(near.Coord));
+			Press(action);
+		}
+		else
+		{
+			Host.Program.Pick(Cell(location.FindPath(me.Coord, enemies[0].Coord)));
+			Press("Move");
+		}
+		Wait(0.1f);
+	}
+
 	public static string[] Errors()
 	{
 		return Engine.Log.Where(l => l.StartsWith("Exception") || l.StartsWith("Error")).ToArray();

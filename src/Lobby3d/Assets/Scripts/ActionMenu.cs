@@ -54,7 +54,7 @@ public class ActionMenu
 		Location.VisualPlayer player = Lobby.self.CurrentLocation.GetPlayer();
 		Mob mob = player.Player;
 		bool near = player.Coord.IsHexNeighbor(HexCoord);
-		if (Event.current.isKey && Event.current.keyCode == KeyCode.Escape || Type == MenuType.OnObstacles
+		if (Event.current.type == EventType.KeyUp && Event.current.keyCode == KeyCode.Escape || Type == MenuType.OnObstacles
 			|| !near && Type != MenuType.OnSelf)
 		{
 			Enable = false;
