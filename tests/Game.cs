@@ -125,7 +125,7 @@ public static class Game
 		else
 		{
 			Host.Program.Pick(Cell(location.FindPath(me.Coord, enemies[0].Coord)));
-			Press("Move");
+			Press(Host.Program.Find("Move") != null ? "Move" : "Retreat");
 		}
 		Wait(0.1f);
 	}
