@@ -13,9 +13,17 @@ namespace Host
 		{
 			string cwd = Directory.GetCurrentDirectory();
 			string prefs = Path.Combine(Path.GetDirectoryName(cwd) ?? cwd, Path.GetFileName(cwd) + ".prefs");
+			string leaderboard = null;
 			for (int i = 0; i + 1 < args.Length; i++)
 			{
 				if (args[i] == "--prefs") prefs = args[i + 1];
+				if (args[i] == "--leaderboard") leaderboard = args[i + 1];
+			}
+			if (leaderboard != null)
+			{
+				PlayerPrefs.Path = prefs;
+				PlayerPrefs.SetString("LeaderboardServer", leaderboard);
+				PlayerPrefs.Save();
 			}
 			Start(prefs);
 			Engine.OnLog = line => { if (!line.StartsWith("Warning")) Console.WriteLine("! " + line); };

@@ -61,7 +61,7 @@ public class RulesTests
 		Assert.True(Game.Shows("first"));
 		Assert.False(Game.Shows("second"));
 		Assert.DoesNotContain(GUI.LastFrame, c => c.PlainText == "New game" && c.Enabled);
-		Game.Press("B");
+		Game.Click(GUI.LastFrame.First(c => c.PlainText == "B"));
 		Game.Wait(0.04f);
 		Assert.Equal(new[] { "B" }, chosen);
 		Assert.True(Game.Shows("second"));

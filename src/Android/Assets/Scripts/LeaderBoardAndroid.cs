@@ -6,7 +6,7 @@ using UnityEngine;
 
 public class LeaderBoardAndroid
 {
-    private string serverIP = "leaderboard.example:18888";
+    private string serverIP = Saving.GetString("LeaderboardServer", "leaderboard.example:18888");
 
     private Type type;
     private List<OneLine> LeaderList = new List<OneLine>();

@@ -1,7 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// The ending screen, which StartGame.EndGame fills and instantiates: it sends the score and shows the ending's text.
+/// The ending screen, which StartGame.EndGame fills and instantiates: it sends the score and shows the ending's text
+/// with the days taken until a click or Esc closes it.
 /// </summary>
 public class Ending : MonoBehaviour
 {
@@ -12,20 +13,13 @@ public class Ending : MonoBehaviour
 	void Start()
 	{
 		StartGame.Self.StartCoroutine(StartGame.Self.LeaderBord.Set(Type, StartGame.Player1.Name, Days));
-	}
-
-	void Update()
-	{
-		if (Input.GetMouseButtonUp(0) || Input.GetKeyUp(KeyCode.Escape))
+		DialogBox.AddDialogBox("<size=20>" + string.Format(Localization.GetPhrase("ending" + EndingType), Days) + "</size>", null, null, null, null, 10, 6, (x, y, sizeX, sizeY) =>
 		{
-			Destroy(gameObject);
-		}
-	}
-
-	void OnGUI()
-	{
-		GUI.DrawTexture(new Rect(0, 0, StartGame.FakeScreen.width, StartGame.FakeScreen.height), GuiInterface.Textures[21]);
-		GUI.Label(new Rect(StartGame.FakeScreen.halfWidth - 300, StartGame.FakeScreen.halfHeight - 150, 600, 300),
-			"<size=20>" + string.Format(Localization.GetPhrase("ending" + EndingType), Days) + "</size>", "CreateCharText");
+			if (Input.GetMouseButtonUp(0) || Event.current.type == EventType.KeyUp && Event.current.keyCode == KeyCode.Escape)
+			{
+				DialogBox.Dequeue();
+				Destroy(gameObject);
+			}
+		});
 	}
 }

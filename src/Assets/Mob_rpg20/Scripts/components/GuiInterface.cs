@@ -98,6 +98,7 @@ public class GuiInterface : MonoBehaviour {
 	}
 
 	void ShowLeaderboard() {
+		StartGame.Self.LeaderBord.Update(true);
 		DialogBox.AddDialogBox(string.Empty, null, null, null, null, 0, 0, (x, y, sizex, sizey) => {
 			StartGame.Self.LeaderBord.DrawGUI();
 		});
@@ -433,9 +434,9 @@ public class GuiInterface : MonoBehaviour {
 			if (StartGame.Player1.Status != Mob.BasicStatus.Title && StartGame.Player1.Status != Mob.BasicStatus.Credits && GUI.Button(new Rect(StartGame.FakeScreen.width - 20 - 119, StartGame.FakeScreen.height - 34 - 20, 119, 34), Localization.GetPhrase("menu").ToUpper(), "LobbyTinyButton")) {
 				Menu();
 			}
-			if (StartGame.Player1.Status == Mob.BasicStatus.None && Application.platform == RuntimePlatform.IPhonePlayer) {
+			if (StartGame.Player1.Status == Mob.BasicStatus.None) {
 				if (GUI.Button(new Rect(StartGame.FakeScreen.halfWidth - 59, StartGame.FakeScreen.height - 34 - 20, 119, 34), Localization.GetPhrase("leaderboard").ToUpper(), "LobbyTinyButton")) {
-					UnityGameCenter.ShowLeaderboard();
+					if (Application.platform == RuntimePlatform.IPhonePlayer) UnityGameCenter.ShowLeaderboard(); else ShowLeaderboard();
 				}
 			}
 			if (StartGame.Player1.Status == Mob.BasicStatus.None && GUI.Button(new Rect(20, StartGame.FakeScreen.height - 34 - 20, 119, 34), Localization.GetPhrase("credits").ToUpper(), "LobbyTinyButton")) {
