@@ -9,6 +9,9 @@ namespace Host
 {
 	public static class Program
 	{
+		// The interactive start runs its frames at the pace of game time, so that answers from the network arrive as they would.
+		public static bool RealTime;
+
 		public static int Main(string[] args)
 		{
 			string cwd = Directory.GetCurrentDirectory();
@@ -25,6 +28,7 @@ namespace Host
 				PlayerPrefs.SetString("LeaderboardServer", leaderboard);
 				PlayerPrefs.Save();
 			}
+			RealTime = true;
 			Start(prefs);
 			Engine.OnLog = line => { if (!line.StartsWith("Warning")) Console.WriteLine("! " + line); };
 			string command;
@@ -54,7 +58,11 @@ namespace Host
 
 		public static void Frames(int count)
 		{
-			for (int i = 0; i < count; i++) Engine.Frame();
+			for (int i = 0; i < count; i++)
+			{
+				Engine.Frame();
+				if (RealTime) System.Threading.Thread.Sleep((int)(Time.Step * 1000));
+			}
 		}
 
 		public static void Wait(float seconds)
