@@ -104,6 +104,8 @@ public class TownTests
 		Game.Wait(0.1f);
 		Assert.Equal(Mob.BasicStatus.None, StartGame.Player1.Status);
 		Assert.True(Game.Shows("CONTINUE (chaos +2)"));
+		Assert.False(Portals.FoundPortals[0] || Portals.Chaos || Portals.OpenMap[0]);
+		Assert.Equal(0, Portals.Days + Portals.Lvl);
 		Assert.Empty(Game.Errors());
 	}
 

@@ -14,6 +14,16 @@ public static class Portals
 	public static bool[] FoundPortals = new bool[7];
 	public static string[] PortalsList = new string[] { "Lvl4", "Lvl6", "Lvl20", "Lvl12", "Lvl17", "Lvl24", "Lvl27" };
 
+	// What a slot's progress holds when no slot is loaded.
+	public static void Reset()
+	{
+		Chaos = false;
+		Lvl = 0;
+		Days = 0;
+		OpenMap = new bool[28];
+		ClearPortals();
+	}
+
 	static int SlotOf(int slot)
 	{
 		return slot == -1 ? StartGame.Slot : slot;

@@ -129,6 +129,7 @@ public class GuiInterface : MonoBehaviour {
 					DialogBox.Dequeue();
 					if (StartGame.Player1.Status != Mob.BasicStatus.OnLocation) StartGame.Player1.Save();
 					StartGame.Player1 = new Mob();
+					Portals.Reset();
 					StartGame.Self.UpdateNames();
 					StartGame.Player1.Status = Mob.BasicStatus.None;
 				}
