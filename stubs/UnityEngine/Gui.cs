@@ -23,12 +23,7 @@ namespace UnityEngine
 	public class GUIContent
 	{
 		public string text = "", tooltip = "";
-		public Texture2D image;
-		public GUIContent() { }
-		public GUIContent(string text) { this.text = text; }
 		public GUIContent(string text, string tooltip) { this.text = text; this.tooltip = tooltip; }
-		public GUIContent(Texture2D image, string tooltip) { this.image = image; this.tooltip = tooltip; }
-		public GUIContent(string text, Texture2D image, string tooltip) { this.text = text; this.image = image; this.tooltip = tooltip; }
 	}
 
 	public enum EventType
@@ -61,7 +56,7 @@ namespace UnityEngine
 	public static class GUI
 	{
 		public static bool enabled = true;
-		public static Color color = Color.white, contentColor = Color.white, backgroundColor = Color.white;
+		public static Color color = Color.white, contentColor = Color.white;
 		public static GUISkin skin;
 		public static Matrix4x4 matrix = Matrix4x4.identity;
 		public static string tooltip = "";
@@ -123,10 +118,8 @@ namespace UnityEngine
 
 		public static bool Button(Rect r, string text) { return Clicked(Record("Button", r, text)); }
 		public static bool Button(Rect r, string text, GUIStyle style) { return Clicked(Record("Button", r, text, null, style)); }
-		public static bool Button(Rect r, Texture2D image) { return Clicked(Record("Button", r, TextOf(image))); }
 		public static bool Button(Rect r, Texture2D image, GUIStyle style) { return Clicked(Record("Button", r, TextOf(image), null, style)); }
-		public static bool Button(Rect r, GUIContent c) { return Clicked(Record("Button", r, c.text + TextOf(c.image), c.tooltip)); }
-		public static bool Button(Rect r, GUIContent c, GUIStyle style) { return Clicked(Record("Button", r, c.text + TextOf(c.image), c.tooltip, style)); }
+		public static bool Button(Rect r, GUIContent c, GUIStyle style) { return Clicked(Record("Button", r, c.text, c.tooltip, style)); }
 
 		public static bool RepeatButton(Rect r, string text, GUIStyle style)
 		{
@@ -137,8 +130,6 @@ namespace UnityEngine
 		public static void Label(Rect r, string text) { Record("Label", r, text); }
 		public static void Label(Rect r, string text, GUIStyle style) { Record("Label", r, text, null, style); }
 		public static void Label(Rect r, Texture2D image) { Record("Label", r, TextOf(image)); }
-		public static void Label(Rect r, GUIContent c) { Record("Label", r, c.text + TextOf(c.image), c.tooltip); }
-		public static void Label(Rect r, GUIContent c, GUIStyle style) { Label(r, c); }
 		public static void Box(Rect r, string text) { Record("Box", r, text); }
 		public static void DrawTexture(Rect r, Texture2D image) { Record("Texture", r, TextOf(image)); }
 		public static void DrawTextureWithTexCoords(Rect r, Texture2D image, Rect coords) { Record("Texture", r, TextOf(image)); }

@@ -53,7 +53,6 @@ namespace UnityEngine
 			if (!isAsset) Engine.objects.Add(this);
 		}
 
-		public GameObject gameObject { get { return this; } }
 		public bool activeSelf { get { return activeSelfValue; } }
 		public bool activeInHierarchy { get { return activeSelfValue && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); } }
 		public Renderer renderer { get { return GetComponent<Renderer>(); } }
@@ -188,7 +187,6 @@ namespace UnityEngine
 		public GameObject gameObject { get { return gameObjectValue; } }
 		public Transform transform { get { return gameObjectValue.transform; } }
 		public new string name { get { return gameObjectValue.name; } set { gameObjectValue.name = value; } }
-		public string tag { get { return gameObjectValue.tag; } }
 		public Renderer renderer { get { return gameObjectValue.renderer; } }
 		public Rigidbody rigidbody { get { return gameObjectValue.rigidbody; } }
 		public Camera camera { get { return gameObjectValue.camera; } }
@@ -241,9 +239,6 @@ namespace UnityEngine
 			}
 		}
 
-		public int childCount { get { return children.Count; } }
-		public Transform GetChild(int i) { return children[i]; }
-
 		public Quaternion rotation
 		{
 			get { return parentValue == null ? localRotation : parentValue.rotation * localRotation; }
@@ -262,12 +257,6 @@ namespace UnityEngine
 			set { rotation = Quaternion.Euler(value); }
 		}
 
-		public Vector3 localEulerAngles
-		{
-			get { return localRotation.eulerAngles; }
-			set { localRotation = Quaternion.Euler(value); }
-		}
-
 		public Vector3 lossyScale
 		{
 			get { return parentValue == null ? localScale : Vector3.Scale(parentValue.lossyScale, localScale); }
@@ -284,6 +273,5 @@ namespace UnityEngine
 		}
 
 		public void Translate(float x, float y, float z) { position += rotation * new Vector3(x, y, z); }
-		public void Translate(Vector3 v) { Translate(v.x, v.y, v.z); }
 	}
 }

@@ -120,7 +120,6 @@ namespace UnityEngine
 		public static bool GetKeyUp(KeyCode key) { return up.Contains(KeyName(key)); }
 		public static bool GetKeyDown(string name) { return down.Contains(name.ToLowerInvariant()); }
 		public static bool GetMouseButton(int button) { return GetKey(KeyCode.Mouse0 + button); }
-		public static bool GetMouseButtonDown(int button) { return GetKeyDown(KeyCode.Mouse0 + button); }
 		public static bool GetMouseButtonUp(int button) { return GetKeyUp(KeyCode.Mouse0 + button); }
 		public static Vector3 mousePosition { get { return new Vector3(GuiMouse.x, Screen.height - GuiMouse.y, 0); } }
 		public static float GetAxis(string axis) { return axis == "Mouse ScrollWheel" ? scroll : 0; }
@@ -177,7 +176,6 @@ namespace UnityEngine
 			return b.ToString();
 		}
 
-		public static bool HasKey(string key) { return values.ContainsKey(key); }
 		public static string GetString(string key, string defaultValue = "") { string v; return values.TryGetValue(key, out v) ? v : defaultValue; }
 		public static void SetString(string key, string value) { values[key] = value; }
 		public static int GetInt(string key, int defaultValue = 0) { int v; return int.TryParse(GetString(key, null), out v) ? v : defaultValue; }
@@ -219,10 +217,9 @@ namespace UnityEngine
 		public AudioClip clip;
 		public float volume = 1f;
 		public bool isPlaying;
-		public AudioClip lastOneShot;
 		public void Play() { isPlaying = clip != null; }
 		public void Stop() { isPlaying = false; }
-		public void PlayOneShot(AudioClip shot, float volumeScale = 1f) { lastOneShot = shot; }
+		public void PlayOneShot(AudioClip shot, float volumeScale = 1f) { }
 	}
 
 	public class Renderer : Component
