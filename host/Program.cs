@@ -73,10 +73,7 @@ namespace Host
 		public static void Click(float x, float y)
 		{
 			Input.GuiMouse = new Vector2(x, y);
-			Input.QueueDown(KeyCode.Mouse0);
-			Engine.Frame();
-			Input.QueueUp(KeyCode.Mouse0);
-			Engine.Frame();
+			Key(KeyCode.Mouse0);
 		}
 
 		public static DrawnControl Find(string text)

@@ -23,8 +23,8 @@ namespace Host
 			return go;
 		}
 
-		// The fighter's model: a blank placeholder with its body parts, the item meshes named after the items' visuals,
-		// and the bones that BodyCustom scales.
+		// The fighter's model: a blank placeholder with its body parts, the item meshes named after the items' visuals
+		// (from the loaded item data), and the bones that BodyCustom scales.
 		static GameObject Model(string name, Transform parent)
 		{
 			GameObject model = new GameObject(name);
@@ -42,7 +42,6 @@ namespace Host
 			GameObject[] parts = new GameObject[bodyParts.Length];
 			for (int i = 0; i < parts.Length; i++) parts[i] = Child(bodyParts[i], model.transform);
 			visual.BodyParts = parts;
-			VirtualItemDB.LoadItemDB();
 			for (int id = 0; id < 100; id++)
 			{
 				ItemTemplate item = VirtualItemDB.GetItem(id);
@@ -61,6 +60,7 @@ namespace Host
 
 		public static void Build()
 		{
+			VirtualItemDB.LoadItemDB();
 			Engine.BuildingAssets = true;
 			GameObject intro = new GameObject("Intro");
 			Intro introScript = Add<Intro>(intro);
