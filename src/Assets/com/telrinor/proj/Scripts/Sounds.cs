@@ -22,7 +22,6 @@ public class Sounds : MonoBehaviour
 	void Update()
 	{
 		Source.volume = StartGame.MusicVolume * MusicVolumeDown;
-		SourceSounds.volume = StartGame.SoundVolume;
 	}
 
 	public static AudioClip GetSound(string name)
