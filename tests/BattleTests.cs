@@ -5,17 +5,9 @@ using Xunit;
 
 public class BattleTests
 {
-	static Location Here { get { return Lobby.self.CurrentLocation; } }
-
 	static void WaitForTurn()
 	{
 		for (int frame = 0; frame < 1000 && !StartGame.Player1.YouTurn && StartGame.Player1.Status == Mob.BasicStatus.OnLocation; frame++) Host.Program.Frames(1);
-	}
-
-	static void FightToTheEnd(string action = "Body")
-	{
-		for (int turn = 0; turn < 60 && StartGame.Player1.Status == Mob.BasicStatus.OnLocation; turn++) Game.Fight(action);
-		Game.Wait(1);
 	}
 
 	[Fact]
@@ -26,7 +18,7 @@ public class BattleTests
 		Game.NewGame();
 		Mob player = StartGame.Player1;
 		Assert.True(player.YouTurn);
-		Location.VisualPlayer me = Here.GetPlayer();
+		Location.VisualPlayer me = Game.Here.GetPlayer();
 
 		Host.Program.Pick(Game.Cell(me.Coord));
 		Game.Wait(0.1f);
@@ -43,15 +35,14 @@ public class BattleTests
 
 		Game.Press("Speed x 1");
 		Assert.Equal(2, Time.timeScale);
-		Location.VisualPlayer enemy = Here.Players.list.Single(p => p != me);
-		float enemyTime = enemy.Player.CurrentTime;
+		Location.VisualPlayer enemy = Game.Here.Players.list.Single(p => p != me);
 		WaitForTurn();
 		Assert.True(player.YouTurn);
 		Vector2i from = me.Coord;
 		Game.Fight();
 		Assert.NotEqual(from, me.Coord);
-		FightToTheEnd("Head");
-		Assert.True(enemy.die, string.Join("\n", Engine.Log.Where(l => !l.StartsWith("Warning"))) + " player hp " + player.HP + " enemy hp " + enemy.Player.HP + " " + me.Coord + " " + enemy.Coord);
+		Game.FightToTheEnd("Head");
+		Assert.True(enemy.die);
 		Assert.Equal(Mob.BasicStatus.AfterBattle, player.Status);
 		Assert.True(player.Gold > 0);
 		Assert.True(Game.Shows("Go to Lvl1"));
@@ -65,8 +56,8 @@ public class BattleTests
 		UnityEngine.Random.seed = 3;
 		Game.NewGame();
 		Mob player = StartGame.Player1;
-		Location.VisualPlayer me = Here.GetPlayer();
-		Location.VisualPlayer enemy = Here.Players.list.Single(p => p != me);
+		Location.VisualPlayer me = Game.Here.GetPlayer();
+		Location.VisualPlayer enemy = Game.Here.Players.list.Single(p => p != me);
 		Assert.Equal(new Vector2i(0, 0), me.Coord);
 
 		Host.Program.Pick("[i:0][j:1]");
@@ -96,7 +87,7 @@ public class BattleTests
 		Game.Wait(0.1f);
 		Assert.False(ActionMenu.ActionMenu0.Enable);
 
-		Here.PathFindMoveObstacle(enemy.Coord, new Vector2i(1, 1));
+		Game.Here.PathFindMoveObstacle(enemy.Coord, new Vector2i(1, 1));
 		enemy.Coord = new Vector2i(1, 1);
 		player.SP = player.AttackSpCost * 2 - 1;
 		Host.Program.Pick("[i:1][j:1]");

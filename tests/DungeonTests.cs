@@ -4,17 +4,9 @@ using Xunit;
 
 public class DungeonTests
 {
-	static Location Here { get { return Lobby.self.CurrentLocation; } }
-
 	static string Strong(string portals = "0,0,0,0,0,0,0")
 	{
 		return Game.SavedSlot(0, "[M:Hero][3:11,11,11,11][5:1000][1:4,10000,10,1,-1,15,10000,10,1,-1,100,-1,0,3,-1][9:0,1][a:1,1,1,0,0,0,0,0,0,1][b:" + portals + "][c:500][d:0][e:0]", 5, "1000000000000000000000000000");
-	}
-
-	static void FightToTheEnd()
-	{
-		for (int turn = 0; turn < 80 && StartGame.Player1.Status == Mob.BasicStatus.OnLocation; turn++) Game.Fight();
-		Game.Wait(1);
 	}
 
 	[Fact]
@@ -25,7 +17,7 @@ public class DungeonTests
 		Game.Wait(0.5f);
 		Assert.Equal(6, Portals.Days);
 		Assert.Equal(6, Saving.GetInt("Days0", 0));
-		Assert.Equal("Lvl0", Here.LocationName);
+		Assert.Equal("Lvl0", Game.Here.LocationName);
 		Assert.Equal(Mob.BasicStatus.OnLocation, StartGame.Player1.Status);
 		Game.Press("Map");
 		Game.Wait(0.1f);
@@ -39,12 +31,12 @@ public class DungeonTests
 		Assert.True(GuiInterface.MapShow);
 		Assert.Equal(5, Portals.Days);
 		Assert.Contains(GUI.LastFrame, c => c.Text == "[30]");
-		Game.Click(GUI.LastFrame.First(c => c.Kind == "Button" && c.Style == "label" && c.Rect.x == 448 + GuiInterface.MapRoomPositions[4].x));
+		Game.Click(Game.MapRoom(4));
 		Game.Wait(0.5f);
 		Assert.False(GuiInterface.MapShow);
 		Assert.Equal(6, Portals.Days);
-		Assert.Equal("Lvl4", Here.LocationName);
-		Assert.Single(Here.Players.list);
+		Assert.Equal("Lvl4", Game.Here.LocationName);
+		Assert.Single(Game.Here.Players.list);
 		Assert.Equal(Mob.BasicStatus.AfterBattle, StartGame.Player1.Status);
 		Assert.True(Game.Shows("Back to town"));
 		Assert.Empty(Game.Errors());
@@ -57,19 +49,19 @@ public class DungeonTests
 		UnityEngine.Random.seed = 7;
 		Game.Press("Play");
 		Game.Wait(0.5f);
-		FightToTheEnd();
+		Game.FightToTheEnd();
 		Assert.Equal(Mob.BasicStatus.AfterBattle, StartGame.Player1.Status);
 		Game.Press("Go to Lvl1");
 		Game.Wait(0.5f);
-		Assert.Equal("Lvl1", Here.LocationName);
-		Assert.Equal(new Vector2i(0, 0), Here.GetPlayer().Coord);
+		Assert.Equal("Lvl1", Game.Here.LocationName);
+		Assert.Equal(new Vector2i(0, 0), Game.Here.GetPlayer().Coord);
 		Assert.True(Portals.OpenMap[1]);
 
-		Here.Reload("Lvl4", SpecialHexCellParams.CellType.PlayersSpawn2);
+		Game.Here.Reload("Lvl4", SpecialHexCellParams.CellType.PlayersSpawn2);
 		Game.Wait(0.4f);
 		Assert.True(Game.Shows("Portal of the Sunken Hall"));
-		Assert.Equal(new Vector2i(4, 5), Here.GetPlayer().Coord);
-		FightToTheEnd();
+		Assert.Equal(new Vector2i(4, 5), Game.Here.GetPlayer().Coord);
+		Game.FightToTheEnd();
 		Assert.Equal(Mob.BasicStatus.AfterBattle, StartGame.Player1.Status);
 		Assert.True(Portals.FoundPortals[0]);
 		Assert.True(Game.Shows("Go to Lvl5"));
@@ -92,7 +84,7 @@ public class DungeonTests
 			Host.Program.Frames(10);
 			if (StartGame.Player1.YouTurn)
 			{
-				Host.Program.Pick(Game.Cell(Here.GetPlayer().Coord));
+				Host.Program.Pick(Game.Cell(Game.Here.GetPlayer().Coord));
 				Game.Press("Protect");
 			}
 		}

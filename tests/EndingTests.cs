@@ -7,8 +7,6 @@ using Xunit;
 
 public class EndingTests
 {
-	static Location Here { get { return Lobby.self.CurrentLocation; } }
-
 	public static int FreePort()
 	{
 		TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
@@ -31,31 +29,30 @@ public class EndingTests
 	{
 		Game.Press("Play");
 		Game.Wait(0.1f);
-		Game.Click(GUI.LastFrame.First(c => c.Kind == "Button" && c.Style == "label" && c.Rect.x == 448 + GuiInterface.MapRoomPositions[27].x));
+		Game.Click(Game.MapRoom(27));
 		Game.Wait(0.5f);
-		Assert.Equal("Lvl27", Here.LocationName);
+		Assert.Equal("Lvl27", Game.Here.LocationName);
 		Host.Program.Pick("Secret");
 		Game.Wait(0.5f);
-		Assert.Equal("nihil", Here.LocationName);
+		Assert.Equal("nihil", Game.Here.LocationName);
 		Assert.True(Game.Shows("Nihil"));
 		if (weakEgo)
 		{
-			Mob ego = Here.Players.list.Single(p => p.Player.Type == 16).Player;
+			Mob ego = Game.Here.Players.list.Single(p => p.Player.Type == 16).Player;
 			ego.HP = 1;
 			ego.AiDrinkLife = ego.AiDrinkSpeed = ego.AiDrinkArmor = ego.AiDrinkAccuracy = false;
 		}
-		for (int turn = 0; turn < 80 && StartGame.Player1.Status == Mob.BasicStatus.OnLocation; turn++) Game.Fight();
-		Game.Wait(3);
+		Game.FightToTheEnd();
+		Game.Wait(2);
 	}
 
 	[Fact]
 	public void TheThirdEgoWonEndsTheGameKeepsTheScoreAndMakesTheSlotANewGamePlus()
 	{
-		LeaderboardServer server = null;
 		int port = FreePort();
+		LeaderboardServer server = new LeaderboardServer(port);
 		try
 		{
-			server = new LeaderboardServer(port);
 			Game.Continue("LeaderboardServer\t127.0.0.1:" + port + "\n" + Game.SavedSlot(0, "[M:Hero][3:11,11,11,11][5:1000][1:4,10000,10,1,-1,15,10000,10,1,-1][9:0,1][a:1,1,1,0,0,0,0,0,0,1][b:1,1,1,1,1,1,1][c:500][d:0][e:0]", 40));
 			UnityEngine.Random.seed = 5;
 			EnterNihilAndWin(false);
@@ -66,7 +63,7 @@ public class EndingTests
 			Assert.Equal(Mob.BasicStatus.InTown, StartGame.Player1.Status);
 			EnterNihilAndWin(true);
 
-			Assert.True(StartGame.Player1.Status == Mob.BasicStatus.None, "hp " + StartGame.Player1.HP + " " + string.Join(" ", Here.Players.list.Select(p => p.Player.HP)));
+			Assert.Equal(Mob.BasicStatus.None, StartGame.Player1.Status);
 			Assert.True(Game.Shows("in 43 days"));
 			WaitFor(() => StartGame.Self.coroutines.Count == 0);
 			Assert.Equal("[leaderboard:[[M:Hero][g:43][h:1]]]", Saving.GetString("leaderboardNormal"));
@@ -83,7 +80,7 @@ public class EndingTests
 		}
 		finally
 		{
-			if (server != null) server.Stop();
+			server.Stop();
 		}
 	}
 

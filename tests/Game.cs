@@ -98,6 +98,20 @@ public static class Game
 		Wait(0.5f);
 	}
 
+	public static Location Here { get { return Lobby.self.CurrentLocation; } }
+
+	// A room's button on the map, which GuiInterface.Map draws shifted to the middle of the screen.
+	public static DrawnControl MapRoom(int room)
+	{
+		return GUI.LastFrame.First(c => c.Kind == "Button" && c.Style == "label" && c.Rect.x == 448 + GuiInterface.MapRoomPositions[room].x);
+	}
+
+	public static void FightToTheEnd(string action = "Body")
+	{
+		for (int turn = 0; turn < 80 && StartGame.Player1.Status == Mob.BasicStatus.OnLocation; turn++) Fight(action);
+		Wait(1);
+	}
+
 	public static string Cell(Vector2i cell)
 	{
 		return "[i:" + cell.x + "][j:" + cell.y + "]";
