@@ -24,7 +24,7 @@ namespace Host
 		}
 
 		// The fighter's model: a blank placeholder with its body parts, the item meshes named after the items' visuals
-		// (from the loaded item data), and the bones that BodyCustom scales.
+		// (from the loaded item data), and the bones that its idle animation poses and BodyCustom scales.
 		static GameObject Model(string name, Transform parent)
 		{
 			GameObject model = new GameObject(name);
@@ -53,6 +53,7 @@ namespace Host
 			}
 			Transform bone = model.transform;
 			foreach (string b in bones) bone = Child(b, bone).transform;
+			Add<Animation>(model);
 			Add<BodyCustom>(model);
 			visual.AnimationControl = Add<BattleScene>(model);
 			return model;

@@ -76,6 +76,8 @@ public class EndingTests
 			Assert.Equal(1, slot.UnpackInt("e"));
 			Assert.Equal("0,0,0,0,0,0,0", string.Join(",", slot.UnpackIntMass("b")));
 			Assert.Equal(0, Saving.GetInt("Days0", 0));
+			Game.NewGame();
+			Assert.Equal(new[] { 0, 0, 0 }, new[] { StartGame.Player1.Gold, StartGame.Player1.Life, Portals.Lvl });
 			Assert.Empty(Game.Errors());
 		}
 		finally

@@ -40,6 +40,10 @@ public class ScreenCallerTests
 		DrawnControl size = GUI.LastFrame.First(c => c.Kind == "Slider");
 		Host.Program.Click(size.Rect.x + size.Rect.width * 0.75f, size.Rect.center.y);
 		Assert.Equal(1.05f, Lobby.self.bodyCustom.Scales[0], 2);
+		DrawnControl chest = GUI.LastFrame.Where(c => c.Kind == "Slider").ElementAt(2);
+		Host.Program.Click(chest.Rect.x + chest.Rect.width * 0.75f, chest.Rect.center.y);
+		Game.Wait(0.1f);
+		Assert.Equal(1.0625f, Lobby.self.bodyCustom.bones[2].localScale.x, 3);
 		Game.Press("Done");
 		Game.Wait(0.2f);
 		Assert.Equal("ab_1", StartGame.Player1.Name);

@@ -13,7 +13,7 @@ public class ScreenTests
 	[Fact]
 	public void MenuSetsVolumesKeepsThemOnOkRestoresThemOnCancelAndSwitchesTheLanguage()
 	{
-		Game.Start();
+		Game.Start(Game.SavedSlot(0, "[M:Hero][d:0]"));
 		Game.Press("MENU");
 		Game.Wait(0.1f);
 		Game.Press("Sound");
@@ -43,6 +43,7 @@ public class ScreenTests
 		Assert.Equal("ru", Localization.Language);
 		Assert.True(Game.Shows("МЕНЮ"));
 		Assert.True(Game.Shows("Новая игра"));
+		Assert.True(Game.Shows("ПРОДОЛЖИТЬ (обычный)"));
 		Game.Press("Закрыть");
 		Game.Wait(0.1f);
 		Assert.True(DialogBox.Check());

@@ -2,6 +2,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 
 namespace UnityEngine
@@ -273,5 +274,31 @@ namespace UnityEngine
 		}
 
 		public void Translate(float x, float y, float z) { position += rotation * new Vector3(x, y, z); }
+	}
+
+	// The model's Animation as a looping idle clip plays it: each frame before LateUpdate the bones under it are put
+	// back into the pose they had when it started.
+	public class Animation : Behaviour
+	{
+		Transform[] bones;
+		Vector3[] positions, scales;
+		Quaternion[] rotations;
+
+		internal void Sample()
+		{
+			if (bones == null)
+			{
+				bones = GetComponentsInChildren<Transform>().Where(t => t != transform).ToArray();
+				positions = bones.Select(t => t.localPosition).ToArray();
+				rotations = bones.Select(t => t.localRotation).ToArray();
+				scales = bones.Select(t => t.localScale).ToArray();
+			}
+			for (int i = 0; i < bones.Length; i++)
+			{
+				bones[i].localPosition = positions[i];
+				bones[i].localRotation = rotations[i];
+				bones[i].localScale = scales[i];
+			}
+		}
 	}
 }

@@ -18,6 +18,9 @@ public class Ending : MonoBehaviour
 			if (Input.GetMouseButtonUp(0) || Event.current.type == EventType.KeyUp && Event.current.keyCode == KeyCode.Escape)
 			{
 				DialogBox.Dequeue();
+				StartGame.Player1 = new Mob();
+				Portals.Reset();
+				StartGame.Player1.Status = Mob.BasicStatus.None;
 				Destroy(gameObject);
 			}
 		});

@@ -119,10 +119,12 @@ public class GuiInterface : MonoBehaviour {
 				if (GUI.Button(new Rect(x + 48 * sizex - 118, y + 110 + 60, 236, 60), Localization.GetPhrase("currentlang"))) {
 					Localization.Load("ru");
 					Saving.SetString("Language", Localization.Language);
+					StartGame.Self.UpdateNames();
 				}
 			} else if (GUI.Button(new Rect(x + 48 * sizex - 118, y + 110 + 60, 236, 60), Localization.GetPhrase("currentlang"))) {
 				Localization.Load("en");
 				Saving.SetString("Language", Localization.Language);
+				StartGame.Self.UpdateNames();
 			}
 			if (StartGame.Player1.Status == Mob.BasicStatus.InTown) {
 				if (GUI.Button(new Rect(x + 48 * sizex - 118, y + 110 + 60 + 60, 236, 60), Localization.GetPhrase("mainmenu"))) {
