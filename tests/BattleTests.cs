@@ -41,7 +41,12 @@ public class BattleTests
 		Vector2i from = me.Coord;
 		Game.Fight();
 		Assert.NotEqual(from, me.Coord);
-		Game.FightToTheEnd("Head");
+		enemy.Player.DropChanse = 1;
+		enemy.Player.ItemsToDropIDs = new[] { 0 };
+		for (int turn = 0; turn < 80 && !enemy.die; turn++) Game.Fight("Head");
+		Game.Wait(0.6f);
+		Assert.InRange(GUI.LastFrame.Single(c => c.PlainText == "Weapon0").Rect.x, 0, 1920 - 400);
+		Game.FightToTheEnd();
 		Assert.True(enemy.die);
 		Assert.Equal(Mob.BasicStatus.AfterBattle, player.Status);
 		Assert.True(player.Gold > 0);

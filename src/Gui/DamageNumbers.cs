@@ -47,7 +47,7 @@ public class DamageNumbers
 				position = Camera.main.WorldToScreenPoint(n.target.position + Vector3.up * 2);
 				position.y = Screen.height - position.y;
 			}
-			else if (n.type == Type.Title)
+			else if (n.type == Type.Title || n.point == Vector2.zero)
 			{
 				position = new Vector2(StartGame.FakeScreen.halfWidth, StartGame.FakeScreen.halfHeight / 2);
 			}
