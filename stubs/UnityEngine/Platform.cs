@@ -277,6 +277,7 @@ namespace UnityEngine
 				o = new Texture2D(png[16] << 24 | png[17] << 16 | png[18] << 8 | png[19], png[20] << 24 | png[21] << 16 | png[22] << 8 | png[23]);
 			}
 			else if (file.EndsWith(".txt")) o = new TextAsset { text = File.ReadAllText(file, Encoding.UTF8) };
+			else if (file.EndsWith(".wav")) o = new AudioClip();
 			else return null;
 			o.name = name;
 			loaded[file] = o;
