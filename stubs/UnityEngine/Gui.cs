@@ -37,6 +37,7 @@ namespace UnityEngine
 		public EventType type = EventType.Repaint;
 		public KeyCode keyCode;
 		public bool isKey { get { return type == EventType.KeyDown || type == EventType.KeyUp; } }
+		public Vector2 mousePosition { get { return GUI.matrix.InversePoint(Input.GuiMouse); } }
 		public static Event current = new Event();
 	}
 

@@ -139,6 +139,11 @@ namespace UnityEngine
 		}
 		public Vector3 MultiplyPoint(Vector3 p) { return position + rotation * Vector3.Scale(scale, p); }
 		public Vector3 MultiplyVector(Vector3 p) { return rotation * Vector3.Scale(scale, p); }
+		internal Vector3 InversePoint(Vector3 p)
+		{
+			Vector3 l = rotation.Inverse() * (p - position);
+			return new Vector3(l.x / scale.x, l.y / scale.y, l.z / scale.z);
+		}
 	}
 
 	public struct Rect

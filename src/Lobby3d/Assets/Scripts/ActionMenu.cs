@@ -100,7 +100,7 @@ public class ActionMenu
 				break;
 		}
 		if (!clicked && Time.frameCount > openedFrame && Input.GetMouseButtonUp(0)
-			&& !new Rect(x, top, 612, y - top).Contains(Input.GuiMouse))
+			&& !new Rect(x, top, 612, y - top).Contains(Event.current.mousePosition))
 		{
 			Enable = false;
 		}
