@@ -88,10 +88,14 @@ namespace Host
 			Click(button.Rect.center.x, button.Rect.center.y);
 		}
 
+		// A click on the 3D object NAME, at the point where the main camera shows it.
 		public static void Pick(string name)
 		{
+			Transform target = Engine.FindObjects<Transform>().FirstOrDefault(t => t.name == name && t.gameObject.activeInHierarchy);
+			if (target == null) throw new ArgumentException("no object " + name);
+			Vector3 point = Camera.main.WorldToScreenPoint(target.position);
 			Physics.ObjectUnderCursor = name;
-			Click(Input.GuiMouse.x, Input.GuiMouse.y);
+			Click(point.x, Screen.height - point.y);
 			Physics.ObjectUnderCursor = null;
 		}
 
@@ -123,7 +127,7 @@ namespace Host
 		{
 			foreach (DrawnControl c in GUI.LastFrame)
 			{
-				if (c.Kind == "Texture" || c.Kind != "Box" && c.PlainText.Trim().Length == 0 && string.IsNullOrEmpty(c.Tooltip) && c.Kind != "Button") continue;
+				if (c.Kind != "Box" && c.PlainText.Trim().Length == 0 && string.IsNullOrEmpty(c.Tooltip) && c.Kind != "Button") continue;
 				output.WriteLine(c);
 			}
 			foreach (TextMesh text in Engine.FindObjects<TextMesh>())

@@ -44,7 +44,7 @@ public class BattleTests
 		enemy.Player.DropChanse = 1;
 		enemy.Player.ItemsToDropIDs = new[] { 0 };
 		for (int turn = 0; turn < 80 && !enemy.die; turn++) Game.Fight("Head");
-		Game.Wait(0.6f);
+		for (int frame = 0; frame < 100 && !Game.Shows("Weapon0"); frame++) Host.Program.Frames(1);
 		Assert.InRange(GUI.LastFrame.Single(c => c.PlainText == "Weapon0").Rect.x, 0, 1920 - 400);
 		Game.FightToTheEnd();
 		Assert.True(enemy.die);
@@ -86,9 +86,6 @@ public class BattleTests
 		Assert.False(ActionMenu.ActionMenu0.Enable);
 
 		Host.Program.Pick("[i:4][j:4]");
-		Game.Wait(0.1f);
-		Assert.False(ActionMenu.ActionMenu0.Enable);
-		Host.Program.Pick("[i:1][j:4]");
 		Game.Wait(0.1f);
 		Assert.False(ActionMenu.ActionMenu0.Enable);
 

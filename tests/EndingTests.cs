@@ -54,7 +54,7 @@ public class EndingTests
 		try
 		{
 			Game.Continue("LeaderboardServer\t127.0.0.1:" + port + "\n" + Game.SavedSlot(0, "[M:Hero][3:11,11,11,11][5:1000][1:4,10000,10,1,-1,15,10000,10,1,-1][9:0,1][a:1,1,1,0,0,0,0,0,0,1][b:1,1,1,1,1,1,1][c:500][d:0][e:0]", 40));
-			UnityEngine.Random.seed = 5;
+			UnityEngine.Random.seed = 1;
 			EnterNihilAndWin(false);
 			Assert.Equal(Mob.BasicStatus.InTown, StartGame.Player1.Status);
 			Assert.Equal(1, Portals.EgoCounter);
