@@ -1,6 +1,3 @@
-/// <summary>
-/// The paperdoll slots that the battle names.
-/// </summary>
 public static class EquipEffect
 {
     public const int Weapon = 1;

@@ -1,9 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-/// <summary>
-/// The item templates, read from Resources/ItemDB: one PushString record a line.
-/// </summary>
 public class VirtualItemDB
 {
     static Dictionary<int, ItemTemplate> items = new Dictionary<int, ItemTemplate>();
@@ -15,7 +12,10 @@ public class VirtualItemDB
         TextAsset data = Resources.Load("ItemDB") as TextAsset;
         foreach (string line in data.text.Split('\n'))
         {
-            if (line.Trim().Length == 0) continue;
+            if (line.Trim().Length == 0)
+            {
+                continue;
+            }
             ItemTemplate template = new ItemTemplate(new MyUtils.PushString(line));
             items[template.ItemID] = template;
         }
@@ -23,7 +23,10 @@ public class VirtualItemDB
 
     public static ItemTemplate GetItem(int id)
     {
-        if (id < 0) return hand;
+        if (id < 0)
+        {
+            return hand;
+        }
         ItemTemplate template;
         return items.TryGetValue(id, out template) ? template : null;
     }

@@ -1,6 +1,3 @@
-/// <summary>
-/// The weapon mods that the battle reads, as indices into Item.Mods.
-/// </summary>
 public enum WeaponMod
 {
     Vampire = Item.Hungry,

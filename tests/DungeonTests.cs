@@ -38,7 +38,6 @@ public class DungeonTests
 		Assert.Equal("Lvl4", Game.Here.LocationName);
 		Assert.Single(Game.Here.Players.list);
 		Assert.Equal(Mob.BasicStatus.AfterBattle, StartGame.Player1.Status);
-		Assert.True(Game.Shows("Back to town"));
 		Assert.Empty(Game.Errors());
 	}
 

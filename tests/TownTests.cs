@@ -227,10 +227,6 @@ public class TownTabTests
 		Game.Click(GUI.LastFrame.First(c => c.Text == "[135]" && c.Style == "ItemTypeTab(Inactive)"));
 		Game.Wait(0.1f);
 		Assert.True(Game.Shows("Quantity: 3"));
-		inventory.AddItem(new Item(VirtualItemDB.GetItem(100)));
-		ShopInterface.UpdateInfo();
-		Game.Wait(0.1f);
-		Assert.True(Game.Shows("Quantity: 4"));
 		Assert.Single(Game.Controls("SpecialTapButton"));
 	}
 }

@@ -1,8 +1,5 @@
 using UnityEngine;
 
-/// <summary>
-/// A gold change shown for a moment beside the town's gold counter.
-/// </summary>
 public class AddGold
 {
 	static int change;
@@ -16,7 +13,10 @@ public class AddGold
 
 	public static void Draw()
 	{
-		if (change == 0 || Time.time > shownUntil) return;
+		if (change == 0 || Time.time > shownUntil)
+		{
+			return;
+		}
 		string color = change > 0 ? "#dab876" : "red";
 		GUI.Label(new Rect(StartGame.FakeScreen.halfWidth + 60, 37, 150, 30), "<size=14><color=" + color + ">" + (change > 0 ? "+" : string.Empty) + change + "</color></size>", "CreateCharText");
 	}

@@ -1,9 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-/// <summary>
-/// Floating texts over a character or at a screen point; they rise and fade over a second and a half.
-/// </summary>
 public class DamageNumbers
 {
 	public enum Type

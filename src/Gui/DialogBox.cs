@@ -2,10 +2,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 
-/// <summary>
-/// The game's modal dialogs, shown one at a time from a queue: a box of sizeX x sizeY cells centred on the screen,
-/// its text, up to two buttons (each runs its action, then closes the box) and a callback that draws the rest.
-/// </summary>
 public class DialogBox
 {
 	const int Cell = 96;
@@ -34,13 +30,19 @@ public class DialogBox
 
 	public static void Dequeue()
 	{
-		if (boxes.Count > 0) boxes.Dequeue();
+		if (boxes.Count > 0)
+		{
+			boxes.Dequeue();
+		}
 	}
 
 	// A box shows from the frame after the one that queued it, so the input that opened it does not reach it.
 	public static void DrawPeekBox()
 	{
-		if (boxes.Count == 0 || boxes.Peek().frame >= Time.frameCount) return;
+		if (boxes.Count == 0 || boxes.Peek().frame >= Time.frameCount)
+		{
+			return;
+		}
 		DialogBox box = boxes.Peek();
 		GUI.enabled = true;
 		int x = StartGame.FakeScreen.halfWidth - Cell / 2 * box.sizeX;
@@ -48,20 +50,38 @@ public class DialogBox
 		int width = Cell * box.sizeX;
 		int height = Cell * box.sizeY;
 		GUI.Box(new Rect(x, y, width, height), string.Empty);
-		if (!string.IsNullOrEmpty(box.text)) GUI.Label(new Rect(x + 10, y + 10, width - 20, height - 80), box.text, "CreateCharText");
+		if (!string.IsNullOrEmpty(box.text))
+		{
+			GUI.Label(new Rect(x + 10, y + 10, width - 20, height - 80), box.text, "CreateCharText");
+		}
 		if (box.button1 != null)
 		{
 			float buttonWidth = box.button2 != null ? width / 2 - 20 : 200;
 			float buttonX = box.button2 != null ? x + 10 : x + width / 2 - 100;
-			if (GUI.Button(new Rect(buttonX, y + height - 60, buttonWidth, 50), box.button1)) Close(box, box.action1);
-			if (box.button2 != null && GUI.Button(new Rect(x + width / 2 + 10, y + height - 60, buttonWidth, 50), box.button2)) Close(box, box.action2);
+			if (GUI.Button(new Rect(buttonX, y + height - 60, buttonWidth, 50), box.button1))
+			{
+				Close(box, box.action1);
+			}
+			if (box.button2 != null && GUI.Button(new Rect(x + width / 2 + 10, y + height - 60, buttonWidth, 50), box.button2))
+			{
+				Close(box, box.action2);
+			}
 		}
-		if (box.draw != null) box.draw(x, y, box.sizeX, box.sizeY);
+		if (box.draw != null)
+		{
+			box.draw(x, y, box.sizeX, box.sizeY);
+		}
 	}
 
 	static void Close(DialogBox box, Action action)
 	{
-		if (action != null) action();
-		if (boxes.Count > 0 && boxes.Peek() == box) boxes.Dequeue();
+		if (action != null)
+		{
+			action();
+		}
+		if (boxes.Count > 0 && boxes.Peek() == box)
+		{
+			boxes.Dequeue();
+		}
 	}
 }

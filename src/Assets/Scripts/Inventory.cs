@@ -1,8 +1,5 @@
 using System.Collections.Generic;
 
-/// <summary>
-/// All that a mob owns, and the paperdoll: one slot for each ItemTemplate.ItemBodypart index, null where nothing is worn.
-/// </summary>
 public class Inventory
 {
     public List<Item> Items = new List<Item>();
@@ -24,10 +21,16 @@ public class Inventory
 
     public void EquipItem(Item item)
     {
-        if (item.Bodypart.Length == 0) return;
+        if (item.Bodypart.Length == 0)
+        {
+            return;
+        }
         foreach (int slot in item.Bodypart)
         {
-            if (Paperdoll[slot] != null && Paperdoll[slot] != item) ItemRemove(Paperdoll[slot]);
+            if (Paperdoll[slot] != null && Paperdoll[slot] != item)
+            {
+                ItemRemove(Paperdoll[slot]);
+            }
         }
         foreach (int slot in item.Bodypart)
         {
@@ -40,7 +43,10 @@ public class Inventory
     {
         for (int i = 0; i < Paperdoll.Length; i++)
         {
-            if (Paperdoll[i] == item) Paperdoll[i] = null;
+            if (Paperdoll[i] == item)
+            {
+                Paperdoll[i] = null;
+            }
         }
         item.isEquipped = false;
     }
@@ -70,7 +76,10 @@ public class Inventory
     {
         foreach (int slot in bodypart)
         {
-            if (Paperdoll[slot] != null) return Paperdoll[slot];
+            if (Paperdoll[slot] != null)
+            {
+                return Paperdoll[slot];
+            }
         }
         return new Item(VirtualItemDB.GetItem(-1));
     }
@@ -80,7 +89,10 @@ public class Inventory
         List<Item> list = new List<Item>();
         foreach (Item item in Paperdoll)
         {
-            if (item != null && !list.Contains(item)) list.Add(item);
+            if (item != null && !list.Contains(item))
+            {
+                list.Add(item);
+            }
         }
         return list;
     }
@@ -98,7 +110,10 @@ public class Inventory
     public int EuippedWeight()
     {
         int weight = 0;
-        foreach (Item item in Equipped()) weight += item.Weight;
+        foreach (Item item in Equipped())
+        {
+            weight += item.Weight;
+        }
         return weight;
     }
 

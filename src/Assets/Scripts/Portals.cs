@@ -1,8 +1,5 @@
 using System;
 
-/// <summary>
-/// The current slot's progress through the dungeon of 28 rooms, Lvl0 to Lvl27, and nihil.
-/// </summary>
 public static class Portals
 {
 	public static bool Chaos;
@@ -42,7 +39,10 @@ public static class Portals
 
 	public static void ClearDays(int slot)
 	{
-		if (SlotOf(slot) == StartGame.Slot) Days = 0;
+		if (SlotOf(slot) == StartGame.Slot)
+		{
+			Days = 0;
+		}
 		Saving.DeleteKey("Days" + SlotOf(slot));
 	}
 
@@ -50,13 +50,19 @@ public static class Portals
 	{
 		string map = Saving.GetString("OpenMap" + StartGame.Slot, string.Empty);
 		OpenMap = new bool[28];
-		for (int i = 0; i < OpenMap.Length && i < map.Length; i++) OpenMap[i] = map[i] == '1';
+		for (int i = 0; i < OpenMap.Length && i < map.Length; i++)
+		{
+			OpenMap[i] = map[i] == '1';
+		}
 	}
 
 	public static void SaveOpenMap()
 	{
 		char[] map = new char[OpenMap.Length];
-		for (int i = 0; i < OpenMap.Length; i++) map[i] = OpenMap[i] ? '1' : '0';
+		for (int i = 0; i < OpenMap.Length; i++)
+		{
+			map[i] = OpenMap[i] ? '1' : '0';
+		}
 		Saving.SetString("OpenMap" + StartGame.Slot, new string(map));
 	}
 
@@ -78,7 +84,10 @@ public static class Portals
 	public static void SetFoundPortals(int[] found)
 	{
 		FoundPortals = new bool[7];
-		for (int i = 0; i < FoundPortals.Length && i < found.Length; i++) FoundPortals[i] = found[i] == 1;
+		for (int i = 0; i < FoundPortals.Length && i < found.Length; i++)
+		{
+			FoundPortals[i] = found[i] == 1;
+		}
 	}
 
 	public static void ClearPortals()
@@ -101,12 +110,18 @@ public static class Portals
 	public static void AddPortalIfThere(string room)
 	{
 		int index = Array.IndexOf(PortalsList, room);
-		if (index >= 0) FoundPortals[index] = true;
+		if (index >= 0)
+		{
+			FoundPortals[index] = true;
+		}
 	}
 
 	public static string GetRoomName(string room)
 	{
-		if (room == "nihil") return Localization.GetPhrase("nihil");
+		if (room == "nihil")
+		{
+			return Localization.GetPhrase("nihil");
+		}
 		int index = Array.IndexOf(PortalsList, room);
 		return index >= 0 ? GetName(index) : string.Empty;
 	}

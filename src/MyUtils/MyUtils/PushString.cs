@@ -4,13 +4,6 @@ using System.Text;
 
 namespace MyUtils
 {
-    /// <summary>
-    /// The game's text format of keyed values: a record is a run of entries [key:value], and [key] for a key with
-    /// no value. A value holding brackets that do not pair up, or a backslash, has them escaped with a backslash,
-    /// so that it nests whole (a record inside a value stays readable). A list of strings is a run of [element]s,
-    /// [name:[en][Sword][ru][Меч]]; a list of ints is comma-separated, [size:4,6]. Whatever lies between entries
-    /// (spaces, new lines) is skipped, so the data files under Resources are written by hand in this format.
-    /// </summary>
     public class PushString
     {
         public string Text;
@@ -33,7 +26,10 @@ namespace MyUtils
                     while ((i = text.IndexOf('[', i)) >= 0)
                     {
                         int end = text.IndexOfAny(new[] { ':', ']' }, i);
-                        if (end < 0) break;
+                        if (end < 0)
+                        {
+                            break;
+                        }
                         string key = text.Substring(i + 1, end - i - 1);
                         string value = string.Empty;
                         i = end + 1;
@@ -43,7 +39,10 @@ namespace MyUtils
                             value = text.Substring(i, close - i);
                             i = close + 1;
                         }
-                        if (!entries.ContainsKey(key)) entries.Add(key, value);
+                        if (!entries.ContainsKey(key))
+                        {
+                            entries.Add(key, value);
+                        }
                     }
                 }
                 return entries;
@@ -56,9 +55,18 @@ namespace MyUtils
             int depth = 0;
             for (int i = from; i < text.Length; i++)
             {
-                if (text[i] == '\\') i++;
-                else if (text[i] == '[') depth++;
-                else if (text[i] == ']' && depth-- == 0) return i;
+                if (text[i] == '\\')
+                {
+                    i++;
+                }
+                else if (text[i] == '[')
+                {
+                    depth++;
+                }
+                else if (text[i] == ']' && depth-- == 0)
+                {
+                    return i;
+                }
             }
             return text.Length;
         }
@@ -69,8 +77,14 @@ namespace MyUtils
             int depth = 0;
             foreach (char c in value)
             {
-                if (c == '[') depth++;
-                if (c == ']' && --depth < 0) break;
+                if (c == '[')
+                {
+                    depth++;
+                }
+                if (c == ']' && --depth < 0)
+                {
+                    break;
+                }
             }
             string escaped = value.Replace("\\", "\\\\");
             return depth == 0 ? escaped : escaped.Replace("[", "\\[").Replace("]", "\\]");
@@ -81,7 +95,10 @@ namespace MyUtils
             StringBuilder b = new StringBuilder();
             for (int i = 0; i < raw.Length; i++)
             {
-                if (raw[i] == '\\' && i + 1 < raw.Length) i++;
+                if (raw[i] == '\\' && i + 1 < raw.Length)
+                {
+                    i++;
+                }
                 b.Append(raw[i]);
             }
             return b.ToString();
@@ -101,7 +118,10 @@ namespace MyUtils
         public static string SetStrings(string key, string[] values)
         {
             StringBuilder b = new StringBuilder("[" + key + ":");
-            foreach (string value in values) b.Append("[" + Escape(value) + "]");
+            foreach (string value in values)
+            {
+                b.Append("[" + Escape(value) + "]");
+            }
             return b.Append("]").ToString();
         }
 
@@ -166,7 +186,10 @@ namespace MyUtils
             foreach (string part in Raw(key).Split(','))
             {
                 int value;
-                if (int.TryParse(part.Trim(), out value)) list.Add(value);
+                if (int.TryParse(part.Trim(), out value))
+                {
+                    list.Add(value);
+                }
             }
             return list.ToArray();
         }

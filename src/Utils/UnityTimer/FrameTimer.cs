@@ -2,9 +2,6 @@ using System;
 
 namespace UnityTimer
 {
-	/// <summary>
-	/// Runs an action once, that many frames later.
-	/// </summary>
 	public class FrameTimer
 	{
 		readonly Action action;
@@ -19,7 +16,10 @@ namespace UnityTimer
 
 		bool Tick()
 		{
-			if (--frames > 0) return false;
+			if (--frames > 0)
+			{
+				return false;
+			}
 			action();
 			return true;
 		}

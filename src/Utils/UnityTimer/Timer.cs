@@ -2,9 +2,6 @@ using System;
 
 namespace UnityTimer
 {
-	/// <summary>
-	/// Runs an action once, after that many seconds of game time (Time.timeScale speeds it up).
-	/// </summary>
 	public class Timer
 	{
 		readonly Action action;
@@ -20,7 +17,10 @@ namespace UnityTimer
 		bool Tick()
 		{
 			seconds -= UnityEngine.Time.deltaTime;
-			if (seconds > 0) return false;
+			if (seconds > 0)
+			{
+				return false;
+			}
 			action();
 			return true;
 		}

@@ -4,9 +4,6 @@ using UnityEngine;
 
 namespace UnityTimer
 {
-	/// <summary>
-	/// The hidden object that ticks the timers each frame; the first timer makes it.
-	/// </summary>
 	public class TimerUpdater : MonoBehaviour
 	{
 		static TimerUpdater self;
@@ -30,7 +27,10 @@ namespace UnityTimer
 			{
 				try
 				{
-					if (tick()) timers.Remove(tick);
+					if (tick())
+					{
+						timers.Remove(tick);
+					}
 				}
 				catch (Exception e)
 				{

@@ -1,8 +1,5 @@
 using UnityEngine;
 
-/// <summary>
-/// The developer console that "dev on" opens: a line typed in the menu runs once it ends with a new line.
-/// </summary>
 public class CheatMachine
 {
 	public static bool ConsoleOn;
@@ -11,7 +8,10 @@ public class CheatMachine
 
 	public static void Update()
 	{
-		if (!ConsoleOn || !ConsoleString.EndsWith("\n")) return;
+		if (!ConsoleOn || !ConsoleString.EndsWith("\n"))
+		{
+			return;
+		}
 		string[] words = ConsoleString.Trim().Split(' ');
 		ConsoleString = string.Empty;
 		int value;

@@ -1,9 +1,5 @@
 using UnityEngine;
 
-/// <summary>
-/// The ending screen, which StartGame.EndGame fills and instantiates: it sends the score and shows the ending's text
-/// with the days taken until a click or Esc closes it.
-/// </summary>
 public class Ending : MonoBehaviour
 {
 	public static int Days;

@@ -1,8 +1,5 @@
 using UnityEngine;
 
-/// <summary>
-/// The game's settings and saves; what is set is written at once.
-/// </summary>
 public static class Saving
 {
 	public static string GetString(string key, string defaultValue = "")

@@ -1,10 +1,6 @@
 using System;
 using UnityEngine;
 
-/// <summary>
-/// The menu of actions that a click on a hex opens on the player's turn, beside that cell.
-/// Each button's tooltip is "name@code", the code that Location reads to show the action's costs.
-/// </summary>
 public class ActionMenu
 {
 	public enum MenuType

@@ -1,11 +1,6 @@
 using System;
 using UnityEngine;
 
-/// <summary>
-/// The fighter's animation control. No animations exist here, so the stages run on time: a strike runs
-/// PreHitAction, then at the end of the swing HitAction, then goes back to idle; the other stages go back to
-/// idle after their moment; death stays.
-/// </summary>
 public class BattleScene : MonoBehaviour
 {
 	public enum AnimationTypes
@@ -28,6 +23,7 @@ public class BattleScene : MonoBehaviour
 		death
 	}
 
+	// No animations exist here, so the stages run on time.
 	const float SwingTime = 0.6f;
 	const float MomentTime = 0.5f;
 
@@ -85,7 +81,10 @@ public class BattleScene : MonoBehaviour
 				index = (int)BattleStage.idle;
 				Action hit = HitAction;
 				HitAction = null;
-				if (hit != null) hit();
+				if (hit != null)
+				{
+					hit();
+				}
 			}
 		}
 		else if (stage != (int)BattleStage.idle && stage != (int)BattleStage.death && timer >= MomentTime)

@@ -4,9 +4,7 @@ public class ConvertCoords
 {
 	public const float HexRadius = 1f;
 
-	/// <summary>
-	/// The world centre of hex (x, y) on the ground: even columns sit half a row higher than odd ones.
-	/// </summary>
+	// Even columns sit half a row higher than odd ones.
 	public static Vector3 ConvertCatresianCoordToWorldHexCoord(Vector2 cell)
 	{
 		int column = (int)cell.x;

@@ -1,9 +1,5 @@
 using UnityEngine;
 
-/// <summary>
-/// The object that each room's scene holds: after a won battle it offers the room's exits, from the room's mask,
-/// and in a found portal's room the way back to town; in the room whose mask marks the secret it places "Secret".
-/// </summary>
 public class CurrentScene : MonoBehaviour
 {
 	public static CurrentScene Self;

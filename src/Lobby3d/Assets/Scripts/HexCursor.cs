@@ -1,8 +1,5 @@
 using UnityEngine;
 
-/// <summary>
-/// On the player's turn, a click on a hex opens the action menu on that cell.
-/// </summary>
 public class HexCursor : MonoBehaviour
 {
 	public static HexCursor Self;

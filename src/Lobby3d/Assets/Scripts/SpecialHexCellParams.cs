@@ -1,8 +1,5 @@
 public class SpecialHexCellParams
 {
-	/// <summary>
-	/// The cell codes of a room's grid; 101 and up is an enemy of PlayersPresets type code - 100.
-	/// </summary>
 	public enum CellType
 	{
 		Free = 0,

@@ -91,10 +91,28 @@ public class GuiInterface : MonoBehaviour {
 	public static bool SaveDebug = false;
 
 	public enum Drawings {
-		StandartBorder = 97, StandartTimeTurnBar = 98, StandartLifeBar = 99, StandartEnergyBar = 100, StandartLifeBarScale = 101,
-		RedTeam = 151, GreenTeam = 152, BigTorso = 164, BigHead = 165, BigArms = 166, BigLegs = 167, BigLegsUp = 168, BigLegsDown = 169,
-		HpRegenEffect = 171, PoisonedEffect = 172, StrongAndStamina = 173, BrutalDamage = 174,
-		BigLifeBar = 183, BigEnergyBar = 184, BigTimeTurnBar = 185, BigLifeBarCostVisualise = 186, TooltipsFrame = 187
+		StandartBorder = 97,
+		StandartTimeTurnBar = 98,
+		StandartLifeBar = 99,
+		StandartEnergyBar = 100,
+		StandartLifeBarScale = 101,
+		RedTeam = 151,
+		GreenTeam = 152,
+		BigTorso = 164,
+		BigHead = 165,
+		BigArms = 166,
+		BigLegs = 167,
+		BigLegsUp = 168,
+		BigLegsDown = 169,
+		HpRegenEffect = 171,
+		PoisonedEffect = 172,
+		StrongAndStamina = 173,
+		BrutalDamage = 174,
+		BigLifeBar = 183,
+		BigEnergyBar = 184,
+		BigTimeTurnBar = 185,
+		BigLifeBarCostVisualise = 186,
+		TooltipsFrame = 187
 	}
 
 	void ShowLeaderboard() {
@@ -439,7 +457,11 @@ public class GuiInterface : MonoBehaviour {
 			}
 			if (StartGame.Player1.Status == Mob.BasicStatus.None) {
 				if (GUI.Button(new Rect(StartGame.FakeScreen.halfWidth - 59, StartGame.FakeScreen.height - 34 - 20, 119, 34), Localization.GetPhrase("leaderboard").ToUpper(), "LobbyTinyButton")) {
-					if (Application.platform == RuntimePlatform.IPhonePlayer) UnityGameCenter.ShowLeaderboard(); else ShowLeaderboard();
+					if (Application.platform == RuntimePlatform.IPhonePlayer) {
+						UnityGameCenter.ShowLeaderboard();
+					} else {
+						ShowLeaderboard();
+					}
 				}
 			}
 			if (StartGame.Player1.Status == Mob.BasicStatus.None && GUI.Button(new Rect(20, StartGame.FakeScreen.height - 34 - 20, 119, 34), Localization.GetPhrase("credits").ToUpper(), "LobbyTinyButton")) {

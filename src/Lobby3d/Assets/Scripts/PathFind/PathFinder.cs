@@ -2,9 +2,6 @@ using System.Collections.Generic;
 
 namespace PathFind
 {
-	/// <summary>
-	/// A* over a room's hex cells. The start is the mover's own cell and the end may be occupied (the target stands there).
-	/// </summary>
 	public static class PathFinder
 	{
 		static readonly Vector2i[] offsets = new Vector2i[] { new Vector2i(0, -1), new Vector2i(0, 1), new Vector2i(-1, -1), new Vector2i(-1, 0), new Vector2i(-1, 1), new Vector2i(1, -1), new Vector2i(1, 0), new Vector2i(1, 1) };
@@ -20,7 +17,10 @@ namespace PathFind
 		public static SearchNode FindPath(World world, Point3D start, Point3D end)
 		{
 			Vector2i from = new Vector2i(start.X, start.Y), to = new Vector2i(end.X, end.Y);
-			if (!world.Contains(to) || from == to) return null;
+			if (!world.Contains(to) || from == to)
+			{
+				return null;
+			}
 			// Searched from the end back to the start, so that each node's next leads toward the end.
 			Dictionary<Vector2i, SearchNode> nodes = new Dictionary<Vector2i, SearchNode>();
 			List<Vector2i> open = new List<Vector2i>();
@@ -31,20 +31,38 @@ namespace PathFind
 				Vector2i current = open[0];
 				foreach (Vector2i cell in open)
 				{
-					if (nodes[cell].cost + Distance(cell, from) < nodes[current].cost + Distance(current, from)) current = cell;
+					if (nodes[cell].cost + Distance(cell, from) < nodes[current].cost + Distance(current, from))
+					{
+						current = cell;
+					}
 				}
 				open.Remove(current);
-				if (current == from) return nodes[current];
+				if (current == from)
+				{
+					return nodes[current];
+				}
 				foreach (Vector2i offset in offsets)
 				{
 					Vector2i cell = current + offset;
-					if (!world.Contains(cell) || !current.IsHexNeighbor(cell)) continue;
-					if (cell != from && !world.PositionIsFree(cell)) continue;
+					if (!world.Contains(cell) || !current.IsHexNeighbor(cell))
+					{
+						continue;
+					}
+					if (cell != from && !world.PositionIsFree(cell))
+					{
+						continue;
+					}
 					int cost = nodes[current].cost + 1;
 					SearchNode known;
-					if (nodes.TryGetValue(cell, out known) && known.cost <= cost) continue;
+					if (nodes.TryGetValue(cell, out known) && known.cost <= cost)
+					{
+						continue;
+					}
 					nodes[cell] = new SearchNode(new Point3D(cell.x, cell.y, 0), cost, nodes[current]);
-					if (!open.Contains(cell)) open.Add(cell);
+					if (!open.Contains(cell))
+					{
+						open.Add(cell);
+					}
 				}
 			}
 			return null;

@@ -1,8 +1,5 @@
 namespace PathFind
 {
-	/// <summary>
-	/// A step of a found path: its cell and the next step toward the end.
-	/// </summary>
 	public class SearchNode
 	{
 		public Point3D position;

@@ -1,8 +1,5 @@
 namespace PathFind
 {
-	/// <summary>
-	/// A room's cells for the path search, each free or blocked.
-	/// </summary>
 	public class World
 	{
 		public readonly Vector2i Size;
@@ -21,7 +18,10 @@ namespace PathFind
 
 		public void MarkPosition(Vector2i cell, bool isBlocked)
 		{
-			if (Contains(cell)) blocked[cell.x, cell.y] = isBlocked;
+			if (Contains(cell))
+			{
+				blocked[cell.x, cell.y] = isBlocked;
+			}
 		}
 
 		public bool PositionIsFree(Vector2i cell)

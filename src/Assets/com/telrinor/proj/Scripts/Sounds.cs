@@ -1,9 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-/// <summary>
-/// The scene's audio: the music source, the effects source and the music clips; effects load from Resources/Sounds.
-/// </summary>
 public class Sounds : MonoBehaviour
 {
 	public static Sounds Self;
