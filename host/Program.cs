@@ -145,7 +145,7 @@ namespace Host
 				case "wait": Wait(float.Parse(rest, System.Globalization.CultureInfo.InvariantCulture)); break;
 				case "click":
 					string[] xy = rest.Split(' ');
-					Click(float.Parse(xy[0]), float.Parse(xy[1]));
+					Click(float.Parse(xy[0], System.Globalization.CultureInfo.InvariantCulture), float.Parse(xy[1], System.Globalization.CultureInfo.InvariantCulture));
 					break;
 				case "press": Press(rest); break;
 				case "pick": Pick(rest); break;

@@ -67,6 +67,7 @@ public class ItemTemplate
     public ItemTemplate(string name, int itemId, int[] bodypart, int price, int spCost, int durability, ItemTemplate.ItemBasicType type)
     {
         this.ItemID = itemId; this.Bodypart = bodypart; this.Price = price; this.SPCost = spCost; this.Type1 = type; this.Durability = durability;
+        this.name.Add("en", name); this.name.Add("ru", name);
     }
     public string Name { get { string newName; return name.TryGetValue(Localization.Language, out newName) ? newName : "none"; } }
     public string Description { get { string result; return description.TryGetValue(Localization.Language, out result) ? result : "none"; } }

@@ -51,7 +51,43 @@ public class BattleTests
 		Assert.Equal(Mob.BasicStatus.AfterBattle, player.Status);
 		Assert.True(player.Gold > 0);
 		Assert.True(Game.Shows("Go to Lvl1"));
+		Game.Press("Inventory");
+		Game.Wait(0.1f);
+		for (int drink = 0; drink < 2; drink++)
+		{
+			Game.Click(Game.TapButtonOf("Healing potion"));
+			Game.Wait(0.1f);
+		}
+		Assert.Null(player.SelfInventory.GetItemByItemId(100));
+		Assert.False(Game.Shows("Healing potion"));
 		Assert.Empty(Game.Errors());
+	}
+
+	[Fact]
+	public void ASpeedPotionShortensTurnsAndArmourGuardsAndWearsTheLimbItCovers()
+	{
+		Game.ResetStatics();
+		VirtualItemDB.LoadItemDB();
+		Mob mob = new Mob();
+		mob.Speed = 5;
+		int plain = mob.SpeedTime;
+		mob.Effects[(int)Mob.Effect.TimeAdd] = 100;
+		Assert.Equal((int)(plain * 0.8f), mob.SpeedTime);
+
+		Item rightGauntlet = new Item(VirtualItemDB.GetItem(21)), leftGreave = new Item(VirtualItemDB.GetItem(24)), rightGreave = new Item(VirtualItemDB.GetItem(25));
+		foreach (Item item in new[] { rightGauntlet, leftGreave, rightGreave })
+		{
+			mob.SelfInventory.AddItem(item);
+			mob.SelfInventory.EquipItem(item);
+		}
+		Assert.True(mob.GetDefence(Mob.RightHand) > mob.GetDefence(Mob.LeftHand));
+		UnityEngine.Random.seed = 1;
+		for (int hit = 0; hit < 40; hit++)
+		{
+			mob.GetAbsorb(Mob.RightLeg);
+		}
+		Assert.Equal(leftGreave.Durability, leftGreave.CurrentDurability);
+		Assert.True(rightGreave.CurrentDurability < rightGreave.Durability);
 	}
 
 	[Fact]

@@ -43,6 +43,7 @@ public class ComponentTests
 	public void MouseNamesTheClickedObjectWhichTogglesObjectsAndFocusesTextFields()
 	{
 		NewScene();
+		Application.platform = RuntimePlatform.LinuxPlayer;
 		GameObject a = new GameObject("A"), b = new GameObject("B");
 		b.SetActive(false);
 		new GameObject("Toggle").AddComponent<UniversalEneblerDisabler>().objs = new[] { a, b };

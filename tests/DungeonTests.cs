@@ -112,4 +112,24 @@ public class DungeonTests
 		portal.LoadObstacles("Lvl4");
 		Assert.Single(portal.Players.list);
 	}
+
+	[Fact]
+	public void AStrangerMayJoinAnUnvisitedRoomAndStrikesTheFoeBesideIt()
+	{
+		Game.Continue(Game.SavedSlot(0, "[M:Hero][3:0,0,0,0][5:0][1:][9:][c:500][d:0][e:0]"));
+		StartGame.Player1.HP = 1;
+		UnityEngine.Random.seed = 32;
+		Location location = new Location();
+		location.LoadObstacles("Lvl2");
+		Location.VisualPlayer stranger = location.Players.list.Single(p => p.Team == 3);
+		Location.VisualPlayer monster = location.Players.list.Single(p => p.Team == 2);
+		Assert.Equal(new Vector2i(4, 5), stranger.Coord);
+
+		// The player, weaker and listed first, stands far off; the monster is moved beside the stranger.
+		location.PathFindMoveObstacle(monster.Coord, new Vector2i(4, 4));
+		monster.Coord = new Vector2i(4, 4);
+		stranger.AiTurn();
+		Assert.Equal(new Vector2i(4, 5), stranger.Coord);
+		Assert.Equal(stranger.Coord.HexAngle(monster.Coord, stranger.Coord.x), stranger.Angle);
+	}
 }

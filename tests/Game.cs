@@ -16,6 +16,7 @@ public static class Game
 
 	public static void ResetStatics()
 	{
+		Application.platform = RuntimePlatform.WindowsPlayer;
 		foreach (Type type in typeof(StartGame).Assembly.GetTypes())
 		{
 			if (type.IsGenericTypeDefinition || type.GetCustomAttribute<CompilerGeneratedAttribute>() != null) continue;

@@ -100,5 +100,10 @@ public class RulesTests
 		Assert.Equal(1, potion.Quantity);
 		inventory.RemoveItem(potion);
 		Assert.Null(inventory.GetItemByItemId(100));
+
+		Item stone = new Item(new ItemTemplate("Stone", 200, ItemTemplate.ItemBodypart.RHand, 90, 10, 0, ItemTemplate.ItemBasicType.Weapon));
+		Assert.Equal(" Stone", stone.Name);
+		Assert.Equal(40, stone.DamageMin);
+		Assert.Equal(1, stone.RepairCost);
 	}
 }

@@ -33,7 +33,7 @@ namespace UnityEngine
 	public enum RuntimePlatform
 	{
 		OSXEditor, OSXPlayer, WindowsPlayer, OSXWebPlayer, OSXDashboardPlayer, WindowsWebPlayer, WindowsEditor, IPhonePlayer,
-		Android, MetroPlayerX86, MetroPlayerX64, MetroPlayerARM
+		Android, LinuxPlayer, MetroPlayerX86, MetroPlayerX64, MetroPlayerARM
 	}
 
 	public static class Application

@@ -512,7 +512,7 @@ public class Mob
     internal string DamageToString()
     {
         Item weapon = SelfInventory.GetEquppedItem(1);
-        return (int)(weapon.DamageMin * (1 + Strength / 10f)) * (SelfPerks.StrongHand ? 1.1f : 1f) + " - " +
+        return (int)(weapon.DamageMin * (1 + Strength / 10f) * (SelfPerks.StrongHand ? 1.1f : 1f)) + " - " +
                (int)(weapon.DamageMax * (1 + Strength / 10f));
     }
 
@@ -581,7 +581,7 @@ public class Mob
             case RightHand:
                 deff = 20 +
                     SelfInventory.GetEquppedItem(7).Defence() +
-                    SelfInventory.GetEquppedItem(8).Defence() +
+                    SelfInventory.GetEquppedItem(9).Defence() +
                     SelfInventory.GetEquppedItem(4).Defence();
                 break;
             case LeftLeg:
@@ -695,8 +695,8 @@ public class Mob
                     }
                     else
                     {
-                        ab += SelfInventory.GetEquppedItem(11).DamageAbsorption;
-                        SelfInventory.GetEquppedItem(11).AddDurability(-1);
+                        ab += SelfInventory.GetEquppedItem(12).DamageAbsorption;
+                        SelfInventory.GetEquppedItem(12).AddDurability(-1);
                     }
                     break;
                 case Body:
@@ -810,7 +810,7 @@ public class Mob
     /// </summary>
     internal int SpeedTime
     {
-        get { return (int)((500 - (Speed * (33 - Speed)) * (1 - (Effects[1] > 0 ? 0.2f : 0) + (Effects[2] > 0 ? 0.2f : 0)))); }
+        get { return (int)((500 - (Speed * (33 - Speed))) * (1 - (Effects[1] > 0 ? 0.2f : 0) + (Effects[2] > 0 ? 0.2f : 0))); }
     }
 
     /// <summary>

@@ -37,7 +37,7 @@ namespace MyUtils
                         {
                             int close = Close(text, i);
                             value = text.Substring(i, close - i);
-                            i = close + 1;
+                            i = Math.Min(close + 1, text.Length);
                         }
                         if (!entries.ContainsKey(key))
                         {

@@ -281,6 +281,7 @@ public class LeaderBoardAndroid
 
     IEnumerator GetNormal()
     {
+        Type1 asked = mode;
         WWW www;
         if (mode == 0)
         {
@@ -292,6 +293,11 @@ public class LeaderBoardAndroid
         }
         LeaderList.Clear();
         yield return www;
+        if (asked != mode || type != Type.Global)
+        {
+            yield break;
+        }
+        LeaderList.Clear();
 
         if (string.IsNullOrEmpty(www.error))
         {

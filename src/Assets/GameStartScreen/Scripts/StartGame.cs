@@ -147,7 +147,7 @@ public class StartGame : MonoBehaviour
 
 	void Start()
 	{
-		StartCoroutine(LeaderBord.SendUnServeredScore());
+		StartCoroutine(new LeaderBoardAndroid().SendUnServeredScore());
 
 		new UnityTimer.Timer(() =>
 		{

@@ -427,6 +427,7 @@ public class ShopInterface
 								{
 									StartGame.Player1.SelfInventory.RemoveItem(ShopInterface.items[index]);
 									Lobby.self.CurrentLocation.GetPlayer().DrinkPotion(ShopInterface.items[index].ItemId);
+									new UnityTimer.FrameTimer(() => { ShopInterface.UpdateInfo(); }, 1);
 								}
 								else
 								{
@@ -576,7 +577,7 @@ public class ShopInterface
 			ShopInterface.DrawArrow(x + 395, y + 116 + 18 + 18, StartGame.Player1.SelfInventory.GetEquppedItemBySlots(item.Bodypart).Attack(), item.Attack(), false);
 			GUI.Label(new Rect((float)(0 + x + 250 - 10), (float)(y + 175 - 18), 200f, 30f), "<size=14><color=#386db4>" + Localization.GetPhrase("speed") + ":</color></size>", "LeftText");
 			GUI.Label(new Rect((float)(0 + x - 190), (float)(y + 175 - 18), 585f, 30f), "<size=15>" + item.Speed.ToString("0.##") + "</size>", "RightText");
-			ShopInterface.DrawArrow(x + 395, y + 116 + 18 + 18 + 18, (int)StartGame.Player1.SelfInventory.GetEquppedItemBySlots(item.Bodypart).Speed, (int)item.Speed, false);
+			ShopInterface.DrawArrow(x + 395, y + 116 + 18 + 18 + 18, (int)(StartGame.Player1.SelfInventory.GetEquppedItemBySlots(item.Bodypart).Speed * 100), (int)(item.Speed * 100), false);
 		}
 		if (item.Type1 == ItemTemplate.ItemBasicType.Armor)
 		{

@@ -735,7 +735,7 @@ public class Location
 			{
 				if (item.Team != Team && item.Player.HP != 0)
 				{
-					if ((target == null && Coord != _location.FindPath(Coord, item.Coord)) || (Coord.IsHexNeighbor(Coord)
+					if ((target == null && Coord != _location.FindPath(Coord, item.Coord)) || (Coord.IsHexNeighbor(item.Coord)
 						|| (target != null && target.Player.HP > item.Player.HP && Coord != _location.FindPath(Coord, item.Coord))))
 					{
 						target = item;
@@ -1036,7 +1036,7 @@ public class Location
 				else
 				{
 					bool strangerSpawned = false;
-					if (Portals.StrengerNextAppearance <= 0 && UnityEngine.Random.Range(0f, 100f + 5000 * StartGame.Player1.HP / StartGame.Player1.MaxHP) == 0f
+					if (Portals.StrengerNextAppearance <= 0 && UnityEngine.Random.Range(0, (int)(100f + 5000 * StartGame.Player1.HP / StartGame.Player1.MaxHP)) == 0
 						&& cell[0] != (int)place && !StartGame.Player1.RoomIsVisited(mapName) && !Portals.PortalIsFound(mapName))
 					{
 						if (cell[0] == 1 || cell[0] == 4 || cell[0] == 5 || cell[0] == 6)
@@ -1484,7 +1484,7 @@ public class Location
 					case (int)Mob.Effect.HpRegen:
 						GUI.Label(new Rect(40 + more, StartGame.FakeScreen.height - 420 + count * 60, 60, 60), GuiInterface.Textures[(int)GuiInterface.Drawings.HpRegenEffect]);
 						break;
-					case (int)Mob.Effect.TimeAdd:
+					case (int)Mob.Effect.Poison:
 						GUI.Label(new Rect(40 + more, StartGame.FakeScreen.height - 420 + count * 60, 60, 60), GuiInterface.Textures[(int)GuiInterface.Drawings.PoisonedEffect]);
 						break;
 					case (int)Mob.Effect.DefenceAdd:
@@ -1553,7 +1553,7 @@ public class Location
 			}
 			else if (GUI.tooltip.Contains("@retreat"))
 			{
-				timecost = (int)(StartGame.Player1.MoveTime * 1.3f);
+				timecost = (int)(StartGame.Player1.MoveTime * 1.1f);
 			}
 			else if (GUI.tooltip.Contains("@changeweapon") || GUI.tooltip.Contains("@useitem"))
 			{
@@ -1564,7 +1564,7 @@ public class Location
 		{
 			GUI.color = Color.yellow;
 			GUI.DrawTexture(new Rect(StartGame.FakeScreen.halfWidth - 301 + 602.0f * StartGame.Player1.PercentHp - Mathf.Min(602.0f * StartGame.Player1.PercentHp, 602 * hpcost / (float)StartGame.Player1.MaxHP),
-				StartGame.FakeScreen.height - 54 + 18, Mathf.Min(602.0f * StartGame.Player1.PercentHp, 602 * hpcost / (float)StartGame.Player1.MaxHP), 16), GuiInterface.Textures[(int)GuiInterface.Drawings.BigLifeBarCostVisualise]);
+				StartGame.FakeScreen.height - 54, Mathf.Min(602.0f * StartGame.Player1.PercentHp, 602 * hpcost / (float)StartGame.Player1.MaxHP), 16), GuiInterface.Textures[(int)GuiInterface.Drawings.BigLifeBarCostVisualise]);
 			GUI.color = Color.white;
 			GUI.Label(new Rect(StartGame.FakeScreen.halfWidth - 400, StartGame.FakeScreen.height - 62, 800, 60), "<size=18>" + StartGame.Player1.HP + " / " + StartGame.Player1.MaxHP + " -" + hpcost + "</size>");
 		}

@@ -86,6 +86,8 @@ public class Mouse : MonoBehaviour
 		if (enable) {
 			isMouseButtonUp = false;
 			if (Application.platform == RuntimePlatform.OSXEditor
+				|| Application.platform == RuntimePlatform.OSXPlayer
+				|| Application.platform == RuntimePlatform.LinuxPlayer
 				|| Application.platform == RuntimePlatform.WindowsPlayer
 				|| Application.platform == RuntimePlatform.WindowsEditor
 				|| Application.platform == RuntimePlatform.OSXWebPlayer

@@ -34,5 +34,6 @@ public class MouseRotate : MonoBehaviour
 				}
 			}
 		}
+		oldMouseCoord = Input.mousePosition;
 	}
 }
