@@ -248,7 +248,7 @@ public class Item
     public int DamageMin { get { return (int)(Template.MinDmg * BadDurabilityFactor() * (1 + _upgrade * 0.033f + ModsDmg())); } }
     public int DamageMax { get { return (int)(Template.MaxDmg * BadDurabilityFactor() * (1 + _upgrade * 0.033f + ModsDmg())); } }
     public float AverageDamage() { return (Template.MinDmg + Template.MaxDmg)* BadDurabilityFactor() * 0.5f * (1 + _upgrade * 0.033f + ModsDmg()); }
-    public float BadDurabilityFactor() { return Durability > 0 ? Mathf.Min(1, ((float)CurrentDurability / (float)Durability) + 0.1f) : 1; }
+    public float BadDurabilityFactor() { return Mathf.Min(1, CurrentDurabilityFactor() + 0.1f); }
     public float CurrentDurabilityFactor() { return Durability > 0 ? (float)CurrentDurability / (float)Durability : 1; }
 
     public int Attack() { return (int)(Template.Attack + _upgrade+ModsAttack()); }
