@@ -639,7 +639,7 @@ public class GuiInterface : MonoBehaviour {
 				weelDelay = 0.05f;
 			}
 		}
-		if (!ActionMenu.ActionMenu0.Enable && StartGame.Player1.Status != Mob.BasicStatus.Credits && StartGame.Player1.Status != Mob.BasicStatus.Title && Input.GetKeyUp(KeyCode.Escape) && DialogBox.Check()) {
+		if (!ActionMenu.Self.Enable && StartGame.Player1.Status != Mob.BasicStatus.Credits && StartGame.Player1.Status != Mob.BasicStatus.Title && Input.GetKeyUp(KeyCode.Escape) && DialogBox.Check()) {
 			Menu();
 		}
 		if ((StartGame.Player1.Status == Mob.BasicStatus.OnLocation || StartGame.Player1.Status == Mob.BasicStatus.AfterBattle)) {

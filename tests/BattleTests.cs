@@ -103,34 +103,34 @@ public class BattleTests
 
 		Host.Program.Pick("[i:0][j:1]");
 		Game.Wait(0.1f);
-		Assert.Equal(ActionMenu.MenuType.OnEmptyCell, ActionMenu.ActionMenu0.Type);
+		Assert.Equal(ActionMenu.MenuType.OnEmptyCell, ActionMenu.Self.Type);
 		Assert.True(Game.Shows("Move") && Game.Shows("Sprint") && Game.Shows("Protect"));
 		DrawnControl move = Host.Program.Find("Move");
 		Input.GuiMouse = move.Rect.center;
 		Game.Wait(0.04f);
 		Assert.True(Game.Shows("+" + player.MoveTime));
 		Host.Program.Key(KeyCode.Escape);
-		Assert.False(ActionMenu.ActionMenu0.Enable);
+		Assert.False(ActionMenu.Self.Enable);
 
 		me.Angle = 0;
 		Host.Program.Pick("[i:1][j:0]");
 		Game.Wait(0.1f);
-		Assert.Equal(ActionMenu.MenuType.OnBackEmptyCell, ActionMenu.ActionMenu0.Type);
+		Assert.Equal(ActionMenu.MenuType.OnBackEmptyCell, ActionMenu.Self.Type);
 		Assert.True(Game.Shows("Retreat"));
 		Assert.False(Game.Shows("Sprint"));
 		Host.Program.Click(10, 500);
-		Assert.False(ActionMenu.ActionMenu0.Enable);
+		Assert.False(ActionMenu.Self.Enable);
 
 		Host.Program.Pick("[i:4][j:4]");
 		Game.Wait(0.1f);
-		Assert.False(ActionMenu.ActionMenu0.Enable);
+		Assert.False(ActionMenu.Self.Enable);
 
 		Game.Here.PathFindMoveObstacle(enemy.Coord, new Vector2i(1, 1));
 		enemy.Coord = new Vector2i(1, 1);
 		player.SP = player.AttackSpCost * 2 - 1;
 		Host.Program.Pick("[i:1][j:1]");
 		Game.Wait(0.1f);
-		Assert.Equal(ActionMenu.MenuType.OnEnemy, ActionMenu.ActionMenu0.Type);
+		Assert.Equal(ActionMenu.MenuType.OnEnemy, ActionMenu.Self.Type);
 		DrawnControl[] offers = GUI.LastFrame.Where(c => c.Style == "ActionButton").ToArray();
 		Assert.Equal(new[] { "Left arm", "Left leg", "Head", "Body", "Right arm", "Right leg", "Power attack", "Soul destruction" }, offers.Select(c => c.PlainText));
 		Assert.True(offers.Take(7).All(c => c.Enabled));
@@ -140,7 +140,7 @@ public class BattleTests
 		Game.Wait(0.04f);
 		Assert.True(Game.Shows("-" + (int)(player.AttackSpCost * 1.8f)));
 		Game.Press("Left leg");
-		Assert.False(ActionMenu.ActionMenu0.Enable);
+		Assert.False(ActionMenu.Self.Enable);
 		Assert.False(player.YouTurn);
 	}
 

@@ -12,7 +12,7 @@ public class ActionMenu
 		OnEmptyCell
 	}
 
-	public static ActionMenu ActionMenu0 = new ActionMenu();
+	public static ActionMenu Self = new ActionMenu();
 
 	public bool Enable;
 	public Vector2i HexCoord;

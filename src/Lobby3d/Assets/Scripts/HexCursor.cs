@@ -12,7 +12,7 @@ public class HexCursor : MonoBehaviour
 
 	void Update()
 	{
-		if (!StartGame.Player1.YouTurn || StartGame.Player1.Status != Mob.BasicStatus.OnLocation || !DialogBox.Check() || ActionMenu.ActionMenu0.Enable)
+		if (!StartGame.Player1.YouTurn || StartGame.Player1.Status != Mob.BasicStatus.OnLocation || !DialogBox.Check() || ActionMenu.Self.Enable)
 		{
 			return;
 		}
@@ -22,7 +22,7 @@ public class HexCursor : MonoBehaviour
 		if (x.HasValue && y.HasValue)
 		{
 			Vector2i coord = new Vector2i(x.Value, y.Value);
-			ActionMenu.ActionMenu0.Open(coord, Lobby.self.CurrentLocation.GetTypeForAvailableCellActions(coord));
+			ActionMenu.Self.Open(coord, Lobby.self.CurrentLocation.GetTypeForAvailableCellActions(coord));
 		}
 	}
 }

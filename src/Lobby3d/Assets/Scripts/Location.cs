@@ -862,7 +862,7 @@ public class Location
 					Sounds.Self.Source.clip = Sounds.Self.Music[0];
 					Sounds.Self.Source.Play();
 				}
-			ActionMenu.ActionMenu0.Enable = false;
+			ActionMenu.Self.Enable = false;
 		}, 2);
 		new FrameTimer(() =>
 		{
@@ -1453,8 +1453,8 @@ public class Location
 
 		if (StartGame.Player1.YouTurn)
 		{
-			Mob player = GetPlayerFromCoord(ActionMenu.ActionMenu0.HexCoord);
-			if (ActionMenu.ActionMenu0.Type == ActionMenu.MenuType.OnEmptyCell || ActionMenu.ActionMenu0.Type == ActionMenu.MenuType.OnSelf)
+			Mob player = GetPlayerFromCoord(ActionMenu.Self.HexCoord);
+			if (ActionMenu.Self.Type == ActionMenu.MenuType.OnEmptyCell || ActionMenu.Self.Type == ActionMenu.MenuType.OnSelf)
 			{
 				if (player != null)
 				{
@@ -1467,7 +1467,7 @@ public class Location
 				}
 			}
 		}
-		ActionMenu.ActionMenu0.Draw();
+		ActionMenu.Self.Draw();
 
 		int more = 0;
 		if (GuiInterface.CurrentTab == "BattleInventory")
@@ -1642,7 +1642,7 @@ public class Location
 
 		if (CurrentScene.Self != null && GuiInterface.CurrentTab != "BattleInventory")
 		{
-			if (StartGame.Player1.YouTurn && !ActionMenu.ActionMenu0.Enable)
+			if (StartGame.Player1.YouTurn && !ActionMenu.Self.Enable)
 			{
 				if (StartGame.ScreenK > 1)
 				{
