@@ -94,7 +94,7 @@ public class EndingTests
 		string chaos = PushString.SetStrings("leaderboard", new[] { "[M:Cid][g:7][h:1]" });
 		Game.Start("LeaderboardServer\t127.0.0.1:" + port + "\nleaderboardNormal\t" + local + "\nleaderboardChaos\t" + chaos + "\n");
 		WaitFor(() => StartGame.Self.coroutines.Count == 0);
-		StartGame.Self.StartCoroutine(StartGame.Self.LeaderBord.Set(LeaderBoardAndroid.Type1.Normal, "Eve", 40));
+		StartGame.Self.StartCoroutine(StartGame.Self.LeaderBord.Set(LeaderBoardAndroid.Mode.Normal, "Eve", 40));
 		WaitFor(() => Saving.GetString("leaderboardNormal").Contains("[M:Eve][g:40][h:0]"));
 		Assert.Contains("[M:Eve][g:40][h:0]", Saving.GetString("leaderboardNormal"));
 		WaitFor(() => StartGame.Self.coroutines.Count == 0);
@@ -106,7 +106,7 @@ public class EndingTests
 			WaitFor(() => StartGame.Self.coroutines.Count == 0);
 			Assert.Contains("[M:Bob][g:30][h:1]", Saving.GetString("leaderboardNormal"));
 			Game.Wait(3);
-			StartGame.Self.StartCoroutine(StartGame.Self.LeaderBord.Set(LeaderBoardAndroid.Type1.Normal, "Dee", 3));
+			StartGame.Self.StartCoroutine(StartGame.Self.LeaderBord.Set(LeaderBoardAndroid.Mode.Normal, "Dee", 3));
 			WaitFor(() => StartGame.Self.coroutines.Count == 0);
 
 			Game.Press("LEADERBOARD");

@@ -17,15 +17,15 @@ public class LeaderBoardAndroid
         Global
     }
 
-    public enum Type1
+    public enum Mode
     {
         Normal,
         Chaos
     }
 
-    Type1 mode;
+    Mode mode;
 
-    void Load(Type1 mode)
+    void Load(Mode mode)
     {
         LeaderList.Clear();
         var str = "leaderboard" + mode;
@@ -43,7 +43,7 @@ public class LeaderBoardAndroid
 
     public IEnumerator SendUnServeredScore()
     {
-        Load(Type1.Normal);
+        Load(Mode.Normal);
         for (var i = 0; i < LeaderList.Count; i++)
         {
             if (LeaderList[i].OnServer) continue;
@@ -60,9 +60,9 @@ public class LeaderBoardAndroid
                 break;
             }
         }
-        Save(Type1.Normal);
+        Save(Mode.Normal);
         
-        Load(Type1.Chaos);
+        Load(Mode.Chaos);
         for (var i = 0; i < LeaderList.Count; i++)
         {
             if (LeaderList[i].OnServer) continue;
@@ -79,7 +79,7 @@ public class LeaderBoardAndroid
                 break;
             }
         }
-        Save(Type1.Chaos);
+        Save(Mode.Chaos);
 
         
     }
@@ -104,12 +104,12 @@ public class LeaderBoardAndroid
         }
     }
 
-    public IEnumerator Set(Type1 mode, string name, int days)
+    public IEnumerator Set(Mode mode, string name, int days)
     {
         Load(mode);
 
         WWW www;
-        if (mode == 0)
+        if (mode == Mode.Normal)
         {
             www =
                 new WWW(@"http://" + serverIP + "/[j]" + PushString.SetString("M", name) + PushString.PackInt("g", days) +
@@ -136,7 +136,7 @@ public class LeaderBoardAndroid
         Save(mode);
     }
 
-    void Save(Type1 mode)
+    void Save(Mode mode)
     {
         var str = "leaderboard" + mode;
         var lines = new string[Mathf.Min(20, LeaderList.Count)];
@@ -155,7 +155,7 @@ public class LeaderBoardAndroid
         if (open)
         {
             type = Type.Local;
-            mode = Type1.Normal;
+            mode = Mode.Normal;
         }
         if (type == Type.Local)
         {
@@ -170,7 +170,7 @@ public class LeaderBoardAndroid
             if (GUI.Button(new Rect(StartGame.FakeScreen.halfWidth - 221, 63, 172, 37), string.Empty, "label"))
             {
                 type = Type.Local;
-                mode = Type1.Normal;
+                mode = Mode.Normal;
                 Update();
             }
             if (GUI.Button(new Rect(StartGame.FakeScreen.halfWidth - 221, 59, 269, 46), Localization.GetPhrase("local"), "BigTabButton"))
@@ -182,7 +182,7 @@ public class LeaderBoardAndroid
             if (GUI.Button(new Rect(StartGame.FakeScreen.halfWidth - 221 + 269 - 1, 63, 172, 37), string.Empty, "label"))
             {
                 type = Type.Global;
-                mode = Type1.Normal;
+                mode = Mode.Normal;
                 StartGame.Self.StartCoroutine(GetNormal());
             }
             if (UnityEngine.GUI.Button(new Rect(StartGame.FakeScreen.halfWidth - 221 + 172 - 1, 59, 269, 46),
@@ -224,13 +224,13 @@ public class LeaderBoardAndroid
         Drawing.DrawTexture(StartGame.FakeScreen.halfWidth + 150 - 20, 105, GuiInterface.Textures[143]);
         if (GUI.Button(new Rect(StartGame.FakeScreen.halfWidth - 221, 107, 221, 50), string.Empty, "ItemText"))
         {
-            if (mode == 0)
+            if (mode == Mode.Normal)
             {
-                mode = Type1.Chaos;
+                mode = Mode.Chaos;
             }
             else
             {
-                mode = Type1.Normal;
+                mode = Mode.Normal;
             }
             if (type == Type.Local)
             {
@@ -243,13 +243,13 @@ public class LeaderBoardAndroid
         }
         if (GUI.Button(new Rect(StartGame.FakeScreen.halfWidth, 107, 221, 50), string.Empty, "ItemText"))
             {
-                if (mode == 0)
+                if (mode == Mode.Normal)
                 {
-                    mode = Type1.Chaos;
+                    mode = Mode.Chaos;
                 }
                 else
                 {
-                    mode = Type1.Normal;
+                    mode = Mode.Normal;
                 }
                 if (type == Type.Local)
                 {
@@ -260,7 +260,7 @@ public class LeaderBoardAndroid
                 StartGame.Self.StartCoroutine(GetNormal());
             }
             }
-        if (mode == 0)
+        if (mode == Mode.Normal)
         {
             GUI.Label(new Rect(StartGame.FakeScreen.halfWidth - 221, 100, 443, 50),Localization.GetPhrase("normalmode").ToUpper(), "CreateCharText");
         }
@@ -281,9 +281,9 @@ public class LeaderBoardAndroid
 
     IEnumerator GetNormal()
     {
-        Type1 asked = mode;
+        Mode asked = mode;
         WWW www;
-        if (mode == 0)
+        if (mode == Mode.Normal)
         {
             www = new WWW(@"http://" + serverIP +"/[j]");
         }
@@ -335,8 +335,8 @@ public class LeaderBoardAndroid
             }
             if (info.ContainKeyNew("g"))
             {
-                var dd = info.UnpackInt("g");
-                if (dd.HasValue) Days = dd.Value;
+                var days = info.UnpackInt("g");
+                if (days.HasValue) Days = days.Value;
             }
             if (info.ContainKeyNew("h"))
             {

@@ -3,7 +3,7 @@ using UnityEngine;
 public class Ending : MonoBehaviour
 {
 	public static int Days;
-	public static LeaderBoardAndroid.Type1 Type;
+	public static LeaderBoardAndroid.Mode Type;
 	public static int EndingType;
 
 	void Start()

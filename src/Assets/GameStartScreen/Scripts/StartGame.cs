@@ -80,11 +80,11 @@ public class StartGame : MonoBehaviour
 
 		if (!Portals.Chaos)
 		{
-			Ending.Type = LeaderBoardAndroid.Type1.Normal;
+			Ending.Type = LeaderBoardAndroid.Mode.Normal;
 		}
 		else
 		{
-			Ending.Type = LeaderBoardAndroid.Type1.Chaos;
+			Ending.Type = LeaderBoardAndroid.Mode.Chaos;
 		}
 
 		if (!Portals.Chaos)
