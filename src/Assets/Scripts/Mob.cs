@@ -230,36 +230,36 @@ public class Mob
 
         Saving.SetString(
             "slot" + StartGame.Slot,
-            MyUtils.PushString.SetString("M", Name) +
-            MyUtils.PushString.PackIntMass("3",
+            MyUtils.PushString.SetString(MyUtils.Alias.Name, Name) +
+            MyUtils.PushString.PackIntMass(MyUtils.Alias.Stats,
                 new[] { Life, Endurance, Strength, Speed }) +
-            MyUtils.PushString.SetString("5", gold.ToString()) +
-            MyUtils.PushString.PackIntMass("N", constitutions) +
-            MyUtils.PushString.PackIntMass("1", items) +
-            MyUtils.PushString.PackIntMass("9", equpped.ToArray()) +
-            MyUtils.PushString.PackIntMass("a", perks) +
-            MyUtils.PushString.PackIntMass("b",
+            MyUtils.PushString.SetString(MyUtils.Alias.Gold, gold.ToString()) +
+            MyUtils.PushString.PackIntMass(MyUtils.Alias.Constitution, constitutions) +
+            MyUtils.PushString.PackIntMass(MyUtils.Alias.Inventory, items) +
+            MyUtils.PushString.PackIntMass(MyUtils.Alias.Doll, equpped.ToArray()) +
+            MyUtils.PushString.PackIntMass(MyUtils.Alias.Perks, perks) +
+            MyUtils.PushString.PackIntMass(MyUtils.Alias.Portals,
                 Portals.GetFoundPortals()) +
-            MyUtils.PushString.PackInt("c", (int)(ShopExp * 100)) +
-            MyUtils.PushString.PackInt("d", Portals.Chaos ? 1 : 0) +
-            MyUtils.PushString.PackInt("e", Portals.Lvl));
+            MyUtils.PushString.PackInt(MyUtils.Alias.ShopExp, (int)(ShopExp * 100)) +
+            MyUtils.PushString.PackInt(MyUtils.Alias.GameMode, Portals.Chaos ? 1 : 0) +
+            MyUtils.PushString.PackInt(MyUtils.Alias.PortalLvl, Portals.Lvl));
     }
 
     public void SpecialLoad(MyUtils.PushString info)
     {
         if (info.Text != null)
         {
-            if (info.ContainKeyNew("M"))
+            if (info.ContainKeyNew(MyUtils.Alias.Name))
             {
-                Name = info.GetStringNew("M");
+                Name = info.GetStringNew(MyUtils.Alias.Name);
             }
-            if (info.ContainKeyNew("5"))
+            if (info.ContainKeyNew(MyUtils.Alias.Gold))
             {
-                int.TryParse(info.GetStringNew("5"), out gold);
+                int.TryParse(info.GetStringNew(MyUtils.Alias.Gold), out gold);
             }
-            if (info.ContainKeyNew("3"))
+            if (info.ContainKeyNew(MyUtils.Alias.Stats))
             {
-                int[] stats = info.UnpackIntMass("3");
+                int[] stats = info.UnpackIntMass(MyUtils.Alias.Stats);
                 if (stats.Length == 4)
                 {
                     Life = stats[0];
@@ -268,9 +268,9 @@ public class Mob
                     Speed = stats[3];
                 }
             }
-            if (info.ContainKeyNew("N"))
+            if (info.ContainKeyNew(MyUtils.Alias.Constitution))
             {
-                int[] constitutionStats = info.UnpackIntMass("N");
+                int[] constitutionStats = info.UnpackIntMass(MyUtils.Alias.Constitution);
                 if (constitutionStats.Length == Constitution.Length)
                 {
                     for (int i = 0; i < Constitution.Length; i++)
@@ -280,10 +280,10 @@ public class Mob
                 }
             }
             //1-й - предметы, 9й - одетые
-            if (info.ContainKeyNew("1") && info.ContainKeyNew("9"))
+            if (info.ContainKeyNew(MyUtils.Alias.Inventory) && info.ContainKeyNew(MyUtils.Alias.Doll))
             {
-                int[] items = info.UnpackIntMass("1");
-                int[] equpped = info.UnpackIntMass("9");
+                int[] items = info.UnpackIntMass(MyUtils.Alias.Inventory);
+                int[] equpped = info.UnpackIntMass(MyUtils.Alias.Doll);
                 //формат: id, прочность, улучшение, количество, модификатор
                 if (items.Length % 5 == 0)
                 {
@@ -309,9 +309,9 @@ public class Mob
                 }
             }
 
-            if (info.ContainKeyNew("a"))
+            if (info.ContainKeyNew(MyUtils.Alias.Perks))
             {
-                int[] perks = info.UnpackIntMass("a");
+                int[] perks = info.UnpackIntMass(MyUtils.Alias.Perks);
                 if (perks.Length <= SelfPerks.AvailablePerksMask.Length)
                 {
                     for (int i = 0; i < perks.Length; i++)
@@ -324,27 +324,27 @@ public class Mob
                 }
             }
 
-            if (info.ContainKeyNew("b"))
+            if (info.ContainKeyNew(MyUtils.Alias.Portals))
             {
-                Portals.SetFoundPortals(info.UnpackIntMass("b"));
+                Portals.SetFoundPortals(info.UnpackIntMass(MyUtils.Alias.Portals));
             }
         }
 
-        if (info.ContainKeyNew("c"))
+        if (info.ContainKeyNew(MyUtils.Alias.ShopExp))
         {
-            ShopExp = info.UnpackInt("c") ?? 900;
+            ShopExp = info.UnpackInt(MyUtils.Alias.ShopExp) ?? 900;
             ShopExp *= 0.01f;
         }
 
-        if (info.ContainKeyNew("d"))
+        if (info.ContainKeyNew(MyUtils.Alias.GameMode))
         {
-            int foundchaos = info.UnpackInt("d") ?? 0;
+            int foundchaos = info.UnpackInt(MyUtils.Alias.GameMode) ?? 0;
             Portals.Chaos = foundchaos == 1;
         }
 
-        if (info.ContainKeyNew("e"))
+        if (info.ContainKeyNew(MyUtils.Alias.PortalLvl))
         {
-            Portals.Lvl = info.UnpackInt("e") ?? 0;
+            Portals.Lvl = info.UnpackInt(MyUtils.Alias.PortalLvl) ?? 0;
         }
 
         Lobby.self.Doll.Set(SelfInventory.GetEquppedIDMass());
@@ -365,17 +365,17 @@ public class Mob
         MyUtils.PushString info = new MyUtils.PushString(Saving.GetString("slot" + StartGame.Slot, string.Empty));
         if (info.Text != null)
         {
-            if (info.ContainKeyNew("M"))
+            if (info.ContainKeyNew(MyUtils.Alias.Name))
             {
-                Name = info.GetStringNew("M");
+                Name = info.GetStringNew(MyUtils.Alias.Name);
             }
-            if (info.ContainKeyNew("5"))
+            if (info.ContainKeyNew(MyUtils.Alias.Gold))
             {
-                int.TryParse(info.GetStringNew("5"), out gold);
+                int.TryParse(info.GetStringNew(MyUtils.Alias.Gold), out gold);
             }
-            if (info.ContainKeyNew("3"))
+            if (info.ContainKeyNew(MyUtils.Alias.Stats))
             {
-                int[] stats = info.UnpackIntMass("3");
+                int[] stats = info.UnpackIntMass(MyUtils.Alias.Stats);
                 if (stats.Length == 4)
                 {
                     Life = stats[0];
@@ -384,9 +384,9 @@ public class Mob
                     Speed = stats[3];
                 }
             }
-            if (info.ContainKeyNew("N"))
+            if (info.ContainKeyNew(MyUtils.Alias.Constitution))
             {
-                int[] constitutionStats = info.UnpackIntMass("N");
+                int[] constitutionStats = info.UnpackIntMass(MyUtils.Alias.Constitution);
                 if (constitutionStats.Length == Constitution.Length)
                 {
                     for (int i = 0; i < Constitution.Length; i++)
@@ -396,10 +396,10 @@ public class Mob
                 }
             }
             //1-й - предметы, 9й - одетые
-            if (info.ContainKeyNew("1") && info.ContainKeyNew("9"))
+            if (info.ContainKeyNew(MyUtils.Alias.Inventory) && info.ContainKeyNew(MyUtils.Alias.Doll))
             {
-                int[] items = info.UnpackIntMass("1");
-                int[] equpped = info.UnpackIntMass("9");
+                int[] items = info.UnpackIntMass(MyUtils.Alias.Inventory);
+                int[] equpped = info.UnpackIntMass(MyUtils.Alias.Doll);
                 //формат: id, прочность, улучшение, количество, модификатор
                 if (items.Length % 5 == 0)
                 {
@@ -425,9 +425,9 @@ public class Mob
                 }
             }
 
-            if (info.ContainKeyNew("a"))
+            if (info.ContainKeyNew(MyUtils.Alias.Perks))
             {
-                int[] perks = info.UnpackIntMass("a");
+                int[] perks = info.UnpackIntMass(MyUtils.Alias.Perks);
                 if (perks.Length <= SelfPerks.AvailablePerksMask.Length)
                 {
                     for (int i = 0; i < perks.Length; i++)
@@ -440,27 +440,27 @@ public class Mob
                 }
             }
 
-            if (info.ContainKeyNew("b"))
+            if (info.ContainKeyNew(MyUtils.Alias.Portals))
             {
-                Portals.SetFoundPortals(info.UnpackIntMass("b"));
+                Portals.SetFoundPortals(info.UnpackIntMass(MyUtils.Alias.Portals));
             }
         }
 
-        if (info.ContainKeyNew("c"))
+        if (info.ContainKeyNew(MyUtils.Alias.ShopExp))
         {
-            ShopExp = info.UnpackInt("c") ?? 900;
+            ShopExp = info.UnpackInt(MyUtils.Alias.ShopExp) ?? 900;
             ShopExp *= 0.01f;
         }
 
-        if (info.ContainKeyNew("d"))
+        if (info.ContainKeyNew(MyUtils.Alias.GameMode))
         {
-            int foundchaos = info.UnpackInt("d") ?? 0;
+            int foundchaos = info.UnpackInt(MyUtils.Alias.GameMode) ?? 0;
             Portals.Chaos = foundchaos == 1;
         }
 
-        if (info.ContainKeyNew("e"))
+        if (info.ContainKeyNew(MyUtils.Alias.PortalLvl))
         {
-            Portals.Lvl = info.UnpackInt("e") ?? 0;
+            Portals.Lvl = info.UnpackInt(MyUtils.Alias.PortalLvl) ?? 0;
         }
 
         Lobby.self.Doll.Set(SelfInventory.GetEquppedIDMass());

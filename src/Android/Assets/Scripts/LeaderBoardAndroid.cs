@@ -47,8 +47,8 @@ public class LeaderBoardAndroid
         for (var i = 0; i < LeaderList.Count; i++)
         {
             if (LeaderList[i].OnServer) continue;
-            var www = new WWW(@"http://" + serverIP +"/[j]" + PushString.SetString("M", LeaderList[i].Name) +
-                              PushString.PackInt("g", LeaderList[i].Days) + " ");
+            var www = new WWW(@"http://" + serverIP +"/[j]" + PushString.SetString(Alias.Name, LeaderList[i].Name) +
+                              PushString.PackInt(Alias.Days, LeaderList[i].Days) + " ");
             yield return www;
 
             if (string.IsNullOrEmpty(www.error))
@@ -66,8 +66,8 @@ public class LeaderBoardAndroid
         for (var i = 0; i < LeaderList.Count; i++)
         {
             if (LeaderList[i].OnServer) continue;
-            var www = new WWW(@"http://" + serverIP + "/[i]" + PushString.SetString("M", LeaderList[i].Name) +
-                              PushString.PackInt("g", LeaderList[i].Days) + " ");
+            var www = new WWW(@"http://" + serverIP + "/[i]" + PushString.SetString(Alias.Name, LeaderList[i].Name) +
+                              PushString.PackInt(Alias.Days, LeaderList[i].Days) + " ");
             yield return www;
 
             if (string.IsNullOrEmpty(www.error))
@@ -112,13 +112,13 @@ public class LeaderBoardAndroid
         if (mode == Mode.Normal)
         {
             www =
-                new WWW(@"http://" + serverIP + "/[j]" + PushString.SetString("M", name) + PushString.PackInt("g", days) +
+                new WWW(@"http://" + serverIP + "/[j]" + PushString.SetString(Alias.Name, name) + PushString.PackInt(Alias.Days, days) +
                         " ");
         }
         else
         {
             www =
-                new WWW(@"http://" + serverIP + "/[i]" + PushString.SetString("M", name) + PushString.PackInt("g", days) +
+                new WWW(@"http://" + serverIP + "/[i]" + PushString.SetString(Alias.Name, name) + PushString.PackInt(Alias.Days, days) +
                         " ");
         }
         yield return www;
@@ -142,8 +142,8 @@ public class LeaderBoardAndroid
         var lines = new string[Mathf.Min(20, LeaderList.Count)];
         for (var i = 0; i < Mathf.Min(20, LeaderList.Count); i++)
         {
-            lines[i] = PushString.SetString("M", LeaderList[i].Name) + PushString.PackInt("g", LeaderList[i].Days) +
-                       PushString.PackInt("h", LeaderList[i].OnServer ? 1 : 0);
+            lines[i] = PushString.SetString(Alias.Name, LeaderList[i].Name) + PushString.PackInt(Alias.Days, LeaderList[i].Days) +
+                       PushString.PackInt(Alias.OnServer, LeaderList[i].OnServer ? 1 : 0);
         }
 
         var text = PushString.SetStrings("leaderboard", lines);
@@ -329,18 +329,18 @@ public class LeaderBoardAndroid
 
         public OneLine(PushString info)
         {
-            if (info.ContainKeyNew("M"))
+            if (info.ContainKeyNew(Alias.Name))
             {
-                Name = info.GetStringNew("M");
+                Name = info.GetStringNew(Alias.Name);
             }
-            if (info.ContainKeyNew("g"))
+            if (info.ContainKeyNew(Alias.Days))
             {
-                var days = info.UnpackInt("g");
+                var days = info.UnpackInt(Alias.Days);
                 if (days.HasValue) Days = days.Value;
             }
-            if (info.ContainKeyNew("h"))
+            if (info.ContainKeyNew(Alias.OnServer))
             {
-                OnServer = (info.UnpackInt("h") == 1);
+                OnServer = (info.UnpackInt(Alias.OnServer) == 1);
             }
            
         }

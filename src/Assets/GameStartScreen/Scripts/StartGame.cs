@@ -50,10 +50,10 @@ public class StartGame : MonoBehaviour
 		{
 			Names[i] = "";
 			var str = new MyUtils.PushString(Saving.GetString("slot" + i, ""));
-			if (str.Text != null && !string.IsNullOrEmpty(str.GetStringNew("M")))
+			if (str.Text != null && !string.IsNullOrEmpty(str.GetStringNew(MyUtils.Alias.Name)))
 			{
-				var type = str.UnpackInt("d") ?? 0;
-				var lvl = str.UnpackInt("e") ?? 0;
+				var type = str.UnpackInt(MyUtils.Alias.GameMode) ?? 0;
+				var lvl = str.UnpackInt(MyUtils.Alias.PortalLvl) ?? 0;
 
 				if (type == 1)
 				{
