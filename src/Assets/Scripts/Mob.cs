@@ -481,31 +481,31 @@ public class Mob
             penalty *= DeadlyFactor;
             if (weapon.Type2 == ItemTemplate.ItemAdvansedType.OneHandSword)
             {
-                if (DamagedLimbs[3] > 0)
+                if (DamagedLimbs[RightHand] > 0)
                 {
                     penalty *= 0.5f;
                 }
             }
             else if (weapon.Type2 == ItemTemplate.ItemAdvansedType.TwoHandSword)
             {
-                if (DamagedLimbs[3] > 0)
+                if (DamagedLimbs[RightHand] > 0)
                 {
                     penalty *= 0.7f;
                 }
-                if (DamagedLimbs[0] > 0)
+                if (DamagedLimbs[LeftHand] > 0)
                 {
                     penalty *= 0.8f;
                 }
             }
-            if (DamagedLimbs[5] > 0)
+            if (DamagedLimbs[LeftLeg] > 0)
             {
                 penalty *= 0.85f;
             }
-            if (DamagedLimbs[4] > 0)
+            if (DamagedLimbs[RightLeg] > 0)
             {
                 penalty *= 0.85f;
             }
-            return (int)((BaseAttack + weapon.Attack()) * penalty * (1 + (Effects[3] > 0 ? 1 : 0)) * (SelfPerks.StrongHand ? 1.1f : 1f));
+            return (int)((BaseAttack + weapon.Attack()) * penalty * (1 + (Effects[AccuracyEffect] > 0 ? 1 : 0)) * (SelfPerks.StrongHand ? 1.1f : 1f));
         }
     }
 
@@ -524,7 +524,7 @@ public class Mob
         get
         {
             Item weapon = SelfInventory.GetEquppedItem(1);
-            if (Effects[3] > 0)
+            if (Effects[AccuracyEffect] > 0)
             {
                 return (int)(weapon.DamageMax * (1 + Strength / 10f) *
                              (SelfPerks.Retribution ? HP < MaxHP / 3 ? 1.4f : 1f : 1f));
@@ -557,11 +557,11 @@ public class Mob
         //Б - 60, 300
         //Е - 0
         attackAngle = attackAngle == 180 ? 1f : (attackAngle == 120) || (attackAngle == 240) ? 0.9f : (attackAngle == 60) || (attackAngle == 300) ? 0.7f : 0.5f;
-        if (DamagedLimbs[4] > 0)
+        if (DamagedLimbs[RightLeg] > 0)
         {
             penalty *= 0.85f;
         }
-        if (DamagedLimbs[5] > 0)
+        if (DamagedLimbs[LeftLeg] > 0)
         {
             penalty *= 0.85f;
         }
@@ -606,16 +606,16 @@ public class Mob
         {
             if (SelfInventory.GetEquppedItem(0).Type1 == ItemTemplate.ItemBasicType.Shield)
             {
-                deff += SelfInventory.GetEquppedItem(0).Defence() / (DamagedLimbs[0] > 0 ? 2 : 1);
+                deff += SelfInventory.GetEquppedItem(0).Defence() / (DamagedLimbs[LeftHand] > 0 ? 2 : 1);
             }
             if (SelfInventory.GetEquppedItem(1).Type2 == ItemTemplate.ItemAdvansedType.OneHandSword)
             {
-                deff += SelfInventory.GetEquppedItem(1).Defence() / (DamagedLimbs[3] > 0 ? 2 : 1);
+                deff += SelfInventory.GetEquppedItem(1).Defence() / (DamagedLimbs[RightHand] > 0 ? 2 : 1);
             }
             if (SelfInventory.GetEquppedItem(1).Type2 == ItemTemplate.ItemAdvansedType.TwoHandSword)
             {
-                deff += (int)(SelfInventory.GetEquppedItem(1).Defence() * (DamagedLimbs[3] > 0 ? 0.7f : 1) *
-                    (DamagedLimbs[0] > 0 ? 0.8f : 1));
+                deff += (int)(SelfInventory.GetEquppedItem(1).Defence() * (DamagedLimbs[RightHand] > 0 ? 0.7f : 1) *
+                    (DamagedLimbs[LeftHand] > 0 ? 0.8f : 1));
             }
         }
 
@@ -746,7 +746,7 @@ public class Mob
     /// </summary>
     internal int MoveTime
     {
-        get { return (SpeedTime + Mathf.Max(0, SelfInventory.EuippedWeight() - 20 - 15 * Endurance)) * (1 + (DamagedLimbs[5] > 0 ? 1 : 0) + (DamagedLimbs[4] > 0 ? 1 : 0)); }
+        get { return (SpeedTime + Mathf.Max(0, SelfInventory.EuippedWeight() - 20 - 15 * Endurance)) * (1 + (DamagedLimbs[LeftLeg] > 0 ? 1 : 0) + (DamagedLimbs[RightLeg] > 0 ? 1 : 0)); }
     }
 
     /// <summary>
@@ -810,7 +810,7 @@ public class Mob
     /// </summary>
     internal int SpeedTime
     {
-        get { return (int)((500 - (Speed * (33 - Speed))) * (1 - (Effects[1] > 0 ? 0.2f : 0) + (Effects[2] > 0 ? 0.2f : 0))); }
+        get { return (int)((500 - (Speed * (33 - Speed))) * (1 - (Effects[SpeedEffect] > 0 ? 0.2f : 0) + (Effects[DefenceEffect] > 0 ? 0.2f : 0))); }
     }
 
     /// <summary>

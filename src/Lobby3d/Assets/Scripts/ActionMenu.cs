@@ -67,7 +67,7 @@ public class ActionMenu
 		{
 			case MenuType.OnEmptyCell:
 				clicked |= Offer(ref y, x, "move", "move", true, () => player.Move(HexCoord));
-				clicked |= Offer(ref y, x, "sprint", "run", mob.SP >= mob.RunSPCost && mob.DamagedLimbs[4] == 0 && mob.DamagedLimbs[5] == 0, () => player.Run(HexCoord));
+				clicked |= Offer(ref y, x, "sprint", "run", mob.SP >= mob.RunSPCost && mob.DamagedLimbs[Mob.RightLeg] == 0 && mob.DamagedLimbs[Mob.LeftLeg] == 0, () => player.Run(HexCoord));
 				clicked |= Offer(ref y, x, "protect", "protect", true, () => player.Rotate(angle));
 				break;
 			case MenuType.OnBackEmptyCell:

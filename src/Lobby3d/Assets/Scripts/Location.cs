@@ -161,10 +161,10 @@ public class Location
 				Player.HP = Mathf.Max(1, Player.HP - (int)attackSP);
                 if (currentWeapon.Type2 == ItemTemplate.ItemAdvansedType.TwoHandSword)
                 {
-					Player.DamagedLimbs[0] += (int)attackSP;
+					Player.DamagedLimbs[Mob.LeftHand] += (int)attackSP;
 				}
 					
-				Player.DamagedLimbs[3] += (int)attackSP;
+				Player.DamagedLimbs[Mob.RightHand] += (int)attackSP;
 				forSouldestroy = true;
 
 			}
@@ -178,7 +178,7 @@ public class Location
 			{
 				damage *= (1 - 0.05f);
 			}
-			if (whom.Player.Effects[2] > 0)
+			if (whom.Player.Effects[(int)Mob.Effect.DefenceAdd] > 0)
 			{
 				damage *= 0.5f;
 			}
@@ -274,7 +274,7 @@ public class Location
 			{
 				if (currentWeapon.Mods[(int)WeaponMod.SoulEater] == 1 && !whom.Player.AiControlImmune)
 				{
-					if (currentWeapon.CurrentDurability > 0 && where == 1)
+					if (currentWeapon.CurrentDurability > 0 && where == Mob.Head)
 					{
 						whom.Team = Team;
 					}
@@ -282,7 +282,7 @@ public class Location
 				damage = Mathf.Max(0, damage - Mathf.Max(0, abs - currentWeapon.ArmorPenetration));
 				if (damage > 0)
 				{
-					if (where == 1)
+					if (where == Mob.Head)
 					{
 						timeDmg += 20;
 						damage *= 1.1f;
@@ -293,9 +293,9 @@ public class Location
 							damage *= 1.2f;
 							whom.Player.FleeFactor = 0;
 						}
-						whom.Player.DamagedLimbs[1] += timeDmg;
+						whom.Player.DamagedLimbs[Mob.Head] += timeDmg;
 					}
-					else if (where == 2)
+					else if (where == Mob.Body)
 					{
 						dmgSP += 40;
 						if (damage > whom.Player.MaxHP / 10f && ((damage / whom.Player.MaxHP) * 190) > UnityEngine.Random.Range(0, 100))
@@ -304,9 +304,9 @@ public class Location
 							dmgSP += Mathf.Max(0, (500 + damage - whom.Player.MaxHP * 0.4f) * 0.3f) * currentWeapon.Weight / 100f;
 							damage *= 1.2f;
 						}
-						whom.Player.DamagedLimbs[2] += (int)dmgSP;
+						whom.Player.DamagedLimbs[Mob.Body] += (int)dmgSP;
 					}
-					else if (where == 0)
+					else if (where == Mob.LeftHand)
 					{
 						if (whom.Player.SelfPerks.SturdyLimbs)
 						{
@@ -316,19 +316,19 @@ public class Location
 						 
 						if (damage > whom.Player.MaxHP / 9f && ((damage / whom.Player.MaxHP) * 190) > UnityEngine.Random.Range(0, 100))
 						{
-							if (whom.Player.DamagedLimbs[0] < 10000)
+							if (whom.Player.DamagedLimbs[Mob.LeftHand] < 10000)
 							{
 								forPanic = true;
-								whom.Player.DamagedLimbs[0] = 1000000;
+								whom.Player.DamagedLimbs[Mob.LeftHand] = 1000000;
 								damage *= 1.5f;
 							}
 						}
 						else
 						{
-							whom.Player.DamagedLimbs[0] += (int)(damage * 10);
+							whom.Player.DamagedLimbs[Mob.LeftHand] += (int)(damage * 10);
 						}
 					}
-					else if (where == 3)
+					else if (where == Mob.RightHand)
 					{
 						if (whom.Player.SelfPerks.SturdyLimbs)
 						{
@@ -338,19 +338,19 @@ public class Location
 
 						if (damage > whom.Player.MaxHP / 9f && ((damage / whom.Player.MaxHP) * 190) > UnityEngine.Random.Range(0, 100))
 						{
-							if (whom.Player.DamagedLimbs[3] < 10000)
+							if (whom.Player.DamagedLimbs[Mob.RightHand] < 10000)
 							{
 								forPanic = true;
-								whom.Player.DamagedLimbs[3] = 1000000;
+								whom.Player.DamagedLimbs[Mob.RightHand] = 1000000;
 								damage *= 1.5f;
 							}
 						}
 						else
 						{
-							whom.Player.DamagedLimbs[3] += (int)(damage * 10);
+							whom.Player.DamagedLimbs[Mob.RightHand] += (int)(damage * 10);
 						}
 					}
-					else if (where == 5)
+					else if (where == Mob.LeftLeg)
 					{
 						if (whom.Player.SelfPerks.SturdyLimbs)
 						{
@@ -360,19 +360,19 @@ public class Location
 
 						if (damage > whom.Player.MaxHP / 9f && ((damage / whom.Player.MaxHP) * 190) > UnityEngine.Random.Range(0, 100))
 						{
-							if (whom.Player.DamagedLimbs[5] < 10000)
+							if (whom.Player.DamagedLimbs[Mob.LeftLeg] < 10000)
 							{
 								forPanic = true;
-								whom.Player.DamagedLimbs[5] = 1000000;
+								whom.Player.DamagedLimbs[Mob.LeftLeg] = 1000000;
 								damage *= 1.34f;
 							}
 						}
 						else
 						{
-							whom.Player.DamagedLimbs[5] += (int)(damage * 10);
+							whom.Player.DamagedLimbs[Mob.LeftLeg] += (int)(damage * 10);
 						}
 					}
-					else if (where == 4)
+					else if (where == Mob.RightLeg)
 					{
 						if (whom.Player.SelfPerks.SturdyLimbs)
 						{
@@ -382,16 +382,16 @@ public class Location
 
 						if (damage > whom.Player.MaxHP / 9f && ((damage / whom.Player.MaxHP) * 190) > UnityEngine.Random.Range(0, 100))
 						{
-							if (whom.Player.DamagedLimbs[4] < 10000)
+							if (whom.Player.DamagedLimbs[Mob.RightLeg] < 10000)
 							{
 								forPanic = true;
-								whom.Player.DamagedLimbs[4] = 1000000;
+								whom.Player.DamagedLimbs[Mob.RightLeg] = 1000000;
 								damage *= 1.34f;
 							}
 						}
 						else
 						{
-							whom.Player.DamagedLimbs[4] += (int)(damage * 10);
+							whom.Player.DamagedLimbs[Mob.RightLeg] += (int)(damage * 10);
 						}
 					}
 
@@ -487,7 +487,7 @@ public class Location
 							{
 								if (tempTemplate != null)
 								{
-									StartGame.Player1.SelfInventory.AddItem(new Item(tempTemplate, UnityEngine.Random.Range(1, 1000), UnityEngine.Random.Range(0, 5), 1, (int)tempTemplate.Type1 == 0 ? UnityEngine.Random.Range(-2, Mathf.Min(9, 8 + StartGame.Player1.Lvl / 10)) : -1));
+									StartGame.Player1.SelfInventory.AddItem(new Item(tempTemplate, UnityEngine.Random.Range(1, 1000), UnityEngine.Random.Range(0, 5), 1, tempTemplate.Type1 == ItemTemplate.ItemBasicType.Weapon ? UnityEngine.Random.Range(-2, Mathf.Min(9, 8 + StartGame.Player1.Lvl / 10)) : -1));
 									DamageNumbers.AddNumber(0, 0, tempTemplate.PreviewName, Color.white);
 								}
 							}, 0.5f);
@@ -1235,7 +1235,7 @@ public class Location
 
 	public static void DrawBigBar(Vector2 position, float percent, float percentOld, int texture)
 	{
-		if (texture != 185)
+		if (texture != (int)GuiInterface.Drawings.BigTimeTurnBar)
 		{
 			if (percent > 1.0f)
 			{
@@ -1256,7 +1256,7 @@ public class Location
 			percentOld = 0;
 		}
 
-		if (texture != 185)
+		if (texture != (int)GuiInterface.Drawings.BigTimeTurnBar)
 		{
 			GUI.color = Color.red;
 			GUI.DrawTexture(new Rect(position.x - 301, position.y, 602.0f * percentOld, 16), GuiInterface.Textures[(int)GuiInterface.Drawings.BigTimeTurnBar]);
@@ -1278,7 +1278,7 @@ public class Location
 
 	public static void DrawBar(Vector2 position, float percent, float percentOld, int texture)
 	{
-		if (texture != 98)
+		if (texture != (int)GuiInterface.Drawings.StandartTimeTurnBar)
 		{
 			if (percent > 1.0f)
 			{
@@ -1299,7 +1299,7 @@ public class Location
 			percentOld = 0;
 		}
 
-		if (texture != 98)
+		if (texture != (int)GuiInterface.Drawings.StandartTimeTurnBar)
 		{
 			GUI.color = Color.red;
 			GUI.DrawTexture(new Rect(position.x - 58, position.y + 1, 117.0f * percentOld, 3), GuiInterface.Textures[(int)GuiInterface.Drawings.StandartLifeBarScale]);
