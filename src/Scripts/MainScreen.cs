@@ -180,7 +180,7 @@ public class MainScreen
 
         if (!GuiInterface.SaveDebug)
         {
-            if (GUI.Button(new Rect(5, 5, 110, 30), "<size=15>v1.0.3.140717</size>", "Label"))
+            if (GUI.Button(new Rect(5, 5, 110, 30), "<size=15>" + Constants.Version + "</size>", "Label"))
             {
                 GuiInterface.SaveDebug = true;
                 SavesCode = string.Empty;

@@ -51,11 +51,11 @@ public class Help {
             if (page == "bars") {
                 GUI.Label(new Rect(x-49+100, y+(1-10+150), 100, 60), "<color=black><size=18>Name</size></color>");
                 GUI.Label(new Rect(x-50+100, y+(0-10+150), 100, 60), "<size=18>Name</size>");
-                GUI.DrawTexture(new Rect((x-59+100),(y+(35-1+150+10)),119,19),GuiInterface.Textures[97]);
-                GUI.DrawTexture(new Rect((x-16+100),y+(35+22+230+20+30-10),32,15),GuiInterface.Textures[151]);
-                Location.DrawBar(new Vector2(x+(100),y+(150+35+10)),89,89,99);
-                Location.DrawBar(new Vector2(x+(100),y+(150+35+10))+(Vector2.up*6),34,34,100);
-                Location.DrawBar(new Vector2(x+(100),y+(150+35+10))+(Vector2.up*12),44,44,98);
+                GUI.DrawTexture(new Rect((x-59+100),(y+(35-1+150+10)),119,19),GuiInterface.Textures[(int)GuiInterface.Drawings.StandartBorder]);
+                GUI.DrawTexture(new Rect((x-16+100),y+(35+22+230+20+30-10),32,15),GuiInterface.Textures[(int)GuiInterface.Drawings.RedTeam]);
+                Location.DrawBar(new Vector2(x+(100),y+(150+35+10)),89,89,(int)GuiInterface.Drawings.StandartLifeBar);
+                Location.DrawBar(new Vector2(x+(100),y+(150+35+10))+(Vector2.up*6),34,34,(int)GuiInterface.Drawings.StandartEnergyBar);
+                Location.DrawBar(new Vector2(x+(100),y+(150+35+10))+(Vector2.up*12),44,44,(int)GuiInterface.Drawings.StandartTimeTurnBar);
                 GUI.Label(new Rect(x+(40),y+(40-10),(368+20),50),"  <color=#d5b372><size=20>ИНДИКАЦИЯ В БОЮ</size></color>\r\n\r\n    В бою под каждым персонажем отображается следующая информация:\r\n\r\n                            < Ник.\r\n                                    < Три полоски:\r\n                                    Красная - очки жизни;\r\n                                    Синяя - очки выносливости;\r\n                                    Коричневая - время до\r\n                                    следующего хода.\r\n                     < Иконка показывающая союзный персонаж или вражеский. Красная иконка - враг, а зеленая - союзник.\r\n","HelpText");
             }
             if (page == "attributes") {
@@ -134,11 +134,11 @@ public class Help {
             if (page == "bars") {
                 GUI.Label(new Rect(x-49+100, y+(1-10-30+150), 100, 60), "<color=black><size=18>Name</size></color>");
                 GUI.Label(new Rect(x-50+100, y+(0-10-30+150), 100, 60), "<size=18>Name</size>");
-                GUI.DrawTexture(new Rect((x-59+100),(y+(35-1+150+10-30)),119,19),GuiInterface.Textures[97]);
-                GUI.DrawTexture(new Rect((x-16+100),y+(35+22+230+20+30-10-30-20),32,15),GuiInterface.Textures[151]);
-                Location.DrawBar(new Vector2(x+(100),y+(150+35+10-30)),89,89,99);
-                Location.DrawBar(new Vector2(x+(100),y+(150+35+10-30))+(Vector2.up*6),34,34,100);
-                Location.DrawBar(new Vector2(x+(100),y+(150+35+10-30))+(Vector2.up*12),44,44,98);
+                GUI.DrawTexture(new Rect((x-59+100),(y+(35-1+150+10-30)),119,19),GuiInterface.Textures[(int)GuiInterface.Drawings.StandartBorder]);
+                GUI.DrawTexture(new Rect((x-16+100),y+(35+22+230+20+30-10-30-20),32,15),GuiInterface.Textures[(int)GuiInterface.Drawings.RedTeam]);
+                Location.DrawBar(new Vector2(x+(100),y+(150+35+10-30)),89,89,(int)GuiInterface.Drawings.StandartLifeBar);
+                Location.DrawBar(new Vector2(x+(100),y+(150+35+10-30))+(Vector2.up*6),34,34,(int)GuiInterface.Drawings.StandartEnergyBar);
+                Location.DrawBar(new Vector2(x+(100),y+(150+35+10-30))+(Vector2.up*12),44,44,(int)GuiInterface.Drawings.StandartTimeTurnBar);
                 GUI.Label(new Rect(x+(40),y+(40-10),(368+20),50),"  <color=#d5b372><size=20>DESIGNATIONS IN BATTLE</size></color>\r\n\r\n    In battle of each character display information:\r\n\r\n                            < Nickname.\r\n                                    < Three bars:\r\n                                    green - hit points;\r\n                                    blue - stamina points;\r\n                                    brown - time to next turn.\r\n                     < The icon shows enemy character or not. Red - enemy, green - ally.\r\n","HelpText");
             }
             if (page == "attributes") {
