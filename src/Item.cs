@@ -249,7 +249,7 @@ public class Item
     public int DamageMax { get { return (int)(Template.MaxDmg * BadDurabilityFactor() * (1 + _upgrade * 0.033f + ModsDmg())); } }
     public float AverageDamage() { return (Template.MinDmg + Template.MaxDmg)* BadDurabilityFactor() * 0.5f * (1 + _upgrade * 0.033f + ModsDmg()); }
     public float BadDurabilityFactor() { return Mathf.Min(1, CurrentDurabilityFactor() + 0.1f); }
-    public float CurrentDurabilityFactor() { return Durability > 0 ? (float)CurrentDurability / (float)Durability : 1; }
+    public float CurrentDurabilityFactor() { return Durability > 0 ? (float)CurrentDurability / Durability : 1; }
 
     public int Attack() { return (int)(Template.Attack + _upgrade+ModsAttack()); }
     public int Defence() { return (int)(Template.Defence * BadDurabilityFactor() + (Template.Type1 != ItemTemplate.ItemBasicType.Weapon ? _upgrade : 0) + ModsDefence()); }

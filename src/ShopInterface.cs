@@ -115,25 +115,25 @@ public class ShopInterface
 		{
 			if (ShopInterface.dealTypeTabCurrentIndex != 0)
 			{
-				if (GUI.Button(new Rect((float)x, (float)(y - 33 - 3), 172f, 37f), string.Empty, "label"))
+				if (GUI.Button(new Rect(x, y - 33 - 3, 172f, 37f), string.Empty, "label"))
 				{
 					ShopInterface.dealTypeTabCurrentIndex = 0;
 					ShopInterface.typeTabCurrentIndex = 0;
 					ShopInterface.FilterItems(ItemTemplate.ItemBasicType.None, true, false);
 				}
-				if (GUI.Button(new Rect((float)x, (float)(y - 33 - 11 + 4), 269f, 46f), Localization.GetPhrase("buy"), "BigTabButton"))
+				if (GUI.Button(new Rect(x, y - 33 - 11 + 4, 269f, 46f), Localization.GetPhrase("buy"), "BigTabButton"))
 				{
 				}
 			}
 			if (ShopInterface.dealTypeTabCurrentIndex != 1)
 			{
-				if (GUI.Button(new Rect((float)(x + 269 - 1), (float)(y - 33 - 3), 172f, 37f), string.Empty, "label"))
+				if (GUI.Button(new Rect(x + 269 - 1, y - 33 - 3, 172f, 37f), string.Empty, "label"))
 				{
 					ShopInterface.dealTypeTabCurrentIndex = 1;
 					ShopInterface.typeTabCurrentIndex = 0;
 					ShopInterface.FilterItems(ItemTemplate.ItemBasicType.None, true, false);
 				}
-				if (GUI.Button(new Rect((float)(x + 60 + 111), (float)(y - 33 - 11 + 4), 269f, 46f), Localization.GetPhrase("sell"), "BigTabButton"))
+				if (GUI.Button(new Rect(x + 60 + 111, y - 33 - 11 + 4, 269f, 46f), Localization.GetPhrase("sell"), "BigTabButton"))
 				{
 				}
 			}
@@ -142,25 +142,25 @@ public class ShopInterface
 		{
 			if (ShopInterface.dealTypeTabCurrentIndex != 2)
 			{
-				if (GUI.Button(new Rect((float)x, (float)(y - 33 - 3), 172f, 37f), string.Empty, "label"))
+				if (GUI.Button(new Rect(x, y - 33 - 3, 172f, 37f), string.Empty, "label"))
 				{
 					ShopInterface.dealTypeTabCurrentIndex = 2;
 					ShopInterface.typeTabCurrentIndex = 0;
 					ShopInterface.FilterItems(ItemTemplate.ItemBasicType.None, true, false);
 				}
-				if (GUI.Button(new Rect((float)x, (float)(y - 33 - 11 + 4), 269f, 46f), Localization.GetPhrase("repair"), "BigTabButton"))
+				if (GUI.Button(new Rect(x, y - 33 - 11 + 4, 269f, 46f), Localization.GetPhrase("repair"), "BigTabButton"))
 				{
 				}
 			}
 			if (ShopInterface.dealTypeTabCurrentIndex != 3)
 			{
-				if (GUI.Button(new Rect((float)(x + 269 - 1), (float)(y - 33 - 3), 172f, 37f), string.Empty, "label"))
+				if (GUI.Button(new Rect(x + 269 - 1, y - 33 - 3, 172f, 37f), string.Empty, "label"))
 				{
 					ShopInterface.dealTypeTabCurrentIndex = 3;
 					ShopInterface.typeTabCurrentIndex = 0;
 					ShopInterface.FilterItems(ItemTemplate.ItemBasicType.None, true, false);
 				}
-				if (GUI.Button(new Rect((float)(x + 60 + 111), (float)(y - 33 - 11 + 4), 269f, 46f), Localization.GetPhrase("upgrade"), "BigTabButton"))
+				if (GUI.Button(new Rect(x + 60 + 111, y - 33 - 11 + 4, 269f, 46f), Localization.GetPhrase("upgrade"), "BigTabButton"))
 				{
 				}
 			}
@@ -168,7 +168,7 @@ public class ShopInterface
 		else
 		{
 			ShopInterface.dealTypeTabCurrentIndex = 2;
-			if (ShopInterface.dealTypeTabCurrentIndex != 2 && GUI.Button(new Rect((float)(x + 60 + 119 + 119), (float)(y - 33), 119f, 34f), "Инвентарь", "LobbyTinyButton"))
+			if (ShopInterface.dealTypeTabCurrentIndex != 2 && GUI.Button(new Rect(x + 60 + 119 + 119, y - 33, 119f, 34f), "Инвентарь", "LobbyTinyButton"))
 			{
 				ShopInterface.dealTypeTabCurrentIndex = 2;
 				ShopInterface.typeTabCurrentIndex = 0;
@@ -180,12 +180,12 @@ public class ShopInterface
 			switch (ShopInterface.dealTypeTabCurrentIndex)
 			{
 			case 0:
-				GUI.Button(new Rect((float)x, (float)(y - 33 - 11), 269f, 46f), Localization.GetPhrase("buy"), "BigTabButtonActive");
-				GUI.DrawTexture(new Rect((float)(x + 269 - 1), (float)(y - 33 - 3), 172f, 37f), GuiInterface.Textures[141]);
+				GUI.Button(new Rect(x, y - 33 - 11, 269f, 46f), Localization.GetPhrase("buy"), "BigTabButtonActive");
+				GUI.DrawTexture(new Rect(x + 269 - 1, y - 33 - 3, 172f, 37f), GuiInterface.Textures[141]);
 				break;
 			case 1:
-				GUI.Button(new Rect((float)(x + 60 + 111), (float)(y - 33 - 11), 269f, 46f), Localization.GetPhrase("sell"), "BigTabButtonActive");
-				GUI.DrawTextureWithTexCoords(new Rect((float)x, (float)(y - 33 - 3), 172f, 37f), GuiInterface.Textures[141], new Rect(0f, 0f, -1f, 1f));
+				GUI.Button(new Rect(x + 60 + 111, y - 33 - 11, 269f, 46f), Localization.GetPhrase("sell"), "BigTabButtonActive");
+				GUI.DrawTextureWithTexCoords(new Rect(x, y - 33 - 3, 172f, 37f), GuiInterface.Textures[141], new Rect(0f, 0f, -1f, 1f));
 				break;
 			}
 		}
@@ -195,16 +195,16 @@ public class ShopInterface
 			{
 			case 2:
 				Drawing.DrawTexture(x + 510, StartGame.FakeScreen.halfHeight - 50 - 100, GuiInterface.Textures[150]);
-				GUI.Label(new Rect((float)(x + 510 + 85 - 221), (float)(StartGame.FakeScreen.halfHeight - 100 - 25), 443f, 50f), "<size=14>" + Localization.GetPhrase("repairequipped").ToUpper() + "</size>", "CreateCharText");
+				GUI.Label(new Rect(x + 510 + 85 - 221, StartGame.FakeScreen.halfHeight - 100 - 25, 443f, 50f), "<size=14>" + Localization.GetPhrase("repairequipped").ToUpper() + "</size>", "CreateCharText");
 				if (ShopInterface.repairAllEquippedCost == 0)
 				{
-					if (GUI.Button(new Rect((float)(x + 510 + 85 - 59), (float)(StartGame.FakeScreen.halfHeight - 80), 119f, 34f), ShopInterface.repairAllEquippedCost.ToString(), "LobbyTinyButton"))
+					if (GUI.Button(new Rect(x + 510 + 85 - 59, StartGame.FakeScreen.halfHeight - 80, 119f, 34f), ShopInterface.repairAllEquippedCost.ToString(), "LobbyTinyButton"))
 					{
 					}
 				}
 				else if (ShopInterface.repairAllEquippedCost <= StartGame.Player1.Gold)
 				{
-					if (GUI.Button(new Rect((float)(x + 510 + 85 - 59), (float)(StartGame.FakeScreen.halfHeight - 80), 119f, 34f), ShopInterface.repairAllEquippedCost.ToString(), "LobbyTinyButton"))
+					if (GUI.Button(new Rect(x + 510 + 85 - 59, StartGame.FakeScreen.halfHeight - 80, 119f, 34f), ShopInterface.repairAllEquippedCost.ToString(), "LobbyTinyButton"))
 					{
 						DialogBox.AddDialogBox(string.Format("<size=18>" + Localization.GetPhrase("repairDialog") + "</size>", Localization.GetPhrase("allequppeditems"), ShopInterface.repairAllEquippedCost.ToString()), Localization.GetPhrase("yes").ToUpper(), delegate
 						{
@@ -220,19 +220,19 @@ public class ShopInterface
 						}, Localization.GetPhrase("no").ToUpper(), null, 5, 3, null);
 					}
 				}
-				else if (GUI.Button(new Rect((float)(x + 510 + 85 - 59), (float)(StartGame.FakeScreen.halfHeight - 80), 119f, 34f), "<color=red>" + ShopInterface.repairAllEquippedCost.ToString() + "</color>", "LobbyTinyButton"))
+				else if (GUI.Button(new Rect(x + 510 + 85 - 59, StartGame.FakeScreen.halfHeight - 80, 119f, 34f), "<color=red>" + ShopInterface.repairAllEquippedCost.ToString() + "</color>", "LobbyTinyButton"))
 				{
 				}
-				GUI.Label(new Rect((float)(x + 510 + 85 - 221), (float)(StartGame.FakeScreen.halfHeight - 45), 443f, 50f), "<size=14>" + Localization.GetPhrase("repairall").ToUpper() + "</size>", "CreateCharText");
+				GUI.Label(new Rect(x + 510 + 85 - 221, StartGame.FakeScreen.halfHeight - 45, 443f, 50f), "<size=14>" + Localization.GetPhrase("repairall").ToUpper() + "</size>", "CreateCharText");
 				if (ShopInterface.repairAllCost == 0)
 				{
-					if (GUI.Button(new Rect((float)(x + 510 + 85 - 59), (float)StartGame.FakeScreen.halfHeight, 119f, 34f), ShopInterface.repairAllCost.ToString(), "LobbyTinyButton"))
+					if (GUI.Button(new Rect(x + 510 + 85 - 59, StartGame.FakeScreen.halfHeight, 119f, 34f), ShopInterface.repairAllCost.ToString(), "LobbyTinyButton"))
 					{
 					}
 				}
 				else if (ShopInterface.repairAllCost <= StartGame.Player1.Gold)
 				{
-					if (GUI.Button(new Rect((float)(x + 510 + 85 - 59), (float)StartGame.FakeScreen.halfHeight, 119f, 34f), ShopInterface.repairAllCost.ToString(), "LobbyTinyButton"))
+					if (GUI.Button(new Rect(x + 510 + 85 - 59, StartGame.FakeScreen.halfHeight, 119f, 34f), ShopInterface.repairAllCost.ToString(), "LobbyTinyButton"))
 					{
 						DialogBox.AddDialogBox(string.Format("<size=18>" + Localization.GetPhrase("repairDialog") + "</size>", Localization.GetPhrase("allitems"), ShopInterface.repairAllCost.ToString()), Localization.GetPhrase("yes").ToUpper(), delegate
 						{
@@ -245,38 +245,38 @@ public class ShopInterface
 						}, Localization.GetPhrase("no").ToUpper(), null, 5, 3, null);
 					}
 				}
-				else if (GUI.Button(new Rect((float)(x + 510 + 85 - 59), (float)StartGame.FakeScreen.halfHeight, 119f, 34f), "<color=red>" + ShopInterface.repairAllCost.ToString() + "</color>", "LobbyTinyButton"))
+				else if (GUI.Button(new Rect(x + 510 + 85 - 59, StartGame.FakeScreen.halfHeight, 119f, 34f), "<color=red>" + ShopInterface.repairAllCost.ToString() + "</color>", "LobbyTinyButton"))
 				{
 				}
-				GUI.Button(new Rect((float)x, (float)(y - 33 - 11), 269f, 46f), Localization.GetPhrase("repair"), "BigTabButtonActive");
-				GUI.DrawTexture(new Rect((float)(x + 269 - 1), (float)(y - 33 - 3), 172f, 37f), GuiInterface.Textures[141]);
+				GUI.Button(new Rect(x, y - 33 - 11, 269f, 46f), Localization.GetPhrase("repair"), "BigTabButtonActive");
+				GUI.DrawTexture(new Rect(x + 269 - 1, y - 33 - 3, 172f, 37f), GuiInterface.Textures[141]);
 				break;
 			case 3:
-				GUI.Button(new Rect((float)(x + 60 + 111), (float)(y - 33 - 11), 269f, 46f), Localization.GetPhrase("upgrade"), "BigTabButtonActive");
-				GUI.DrawTextureWithTexCoords(new Rect((float)x, (float)(y - 33 - 3), 172f, 37f), GuiInterface.Textures[141], new Rect(0f, 0f, -1f, 1f));
+				GUI.Button(new Rect(x + 60 + 111, y - 33 - 11, 269f, 46f), Localization.GetPhrase("upgrade"), "BigTabButtonActive");
+				GUI.DrawTextureWithTexCoords(new Rect(x, y - 33 - 3, 172f, 37f), GuiInterface.Textures[141], new Rect(0f, 0f, -1f, 1f));
 				break;
 			}
 		}
 		if (StartGame.Player1.Status != Mob.BasicStatus.OnLocation)
 		{
-			if (ShopInterface.typeTabCurrentIndex != 1 && GUI.Button(new Rect((float)(x - 5 + 443), (float)(y + 128), 48f, 128f), GuiInterface.Textures[134], "ItemTypeTab(Inactive)"))
+			if (ShopInterface.typeTabCurrentIndex != 1 && GUI.Button(new Rect(x - 5 + 443, y + 128, 48f, 128f), GuiInterface.Textures[134], "ItemTypeTab(Inactive)"))
 			{
 				ShopInterface.typeTabCurrentIndex = 1;
 				ShopInterface.FilterItems(ItemTemplate.ItemBasicType.Weapon, true, false);
 			}
-			if (ShopInterface.typeTabCurrentIndex != 2 && GUI.Button(new Rect((float)(x - 5 + 443), (float)(y + 128 + 128), 48f, 128f), GuiInterface.Textures[136], "ItemTypeTab(Inactive)"))
+			if (ShopInterface.typeTabCurrentIndex != 2 && GUI.Button(new Rect(x - 5 + 443, y + 128 + 128, 48f, 128f), GuiInterface.Textures[136], "ItemTypeTab(Inactive)"))
 			{
 				ShopInterface.typeTabCurrentIndex = 2;
 				ShopInterface.FilterItems(ItemTemplate.ItemBasicType.Armor, true, false);
 			}
-			if (ShopInterface.typeTabCurrentIndex != 3 && GUI.Button(new Rect((float)(x - 5 + 443), (float)(y + 128 + 128 + 128), 48f, 128f), GuiInterface.Textures[133], "ItemTypeTab(Inactive)"))
+			if (ShopInterface.typeTabCurrentIndex != 3 && GUI.Button(new Rect(x - 5 + 443, y + 128 + 128 + 128, 48f, 128f), GuiInterface.Textures[133], "ItemTypeTab(Inactive)"))
 			{
 				ShopInterface.typeTabCurrentIndex = 3;
 				ShopInterface.FilterItems(ItemTemplate.ItemBasicType.Shield, true, false);
 			}
 			if (ShopInterface._type != 2)
 			{
-				if (ShopInterface.typeTabCurrentIndex != 4 && GUI.Button(new Rect((float)(x - 5 + 443), (float)(y + 128 + 128 + 128 + 128), 48f, 128f), GuiInterface.Textures[135], "ItemTypeTab(Inactive)"))
+				if (ShopInterface.typeTabCurrentIndex != 4 && GUI.Button(new Rect(x - 5 + 443, y + 128 + 128 + 128 + 128, 48f, 128f), GuiInterface.Textures[135], "ItemTypeTab(Inactive)"))
 				{
 					ShopInterface.typeTabCurrentIndex = 4;
 					ShopInterface.FilterItems(ItemTemplate.ItemBasicType.UsedItem, true, false);
@@ -284,9 +284,9 @@ public class ShopInterface
 			}
 			else
 			{
-				GUI.Button(new Rect((float)(x - 5 + 443), (float)(y + 128 + 128 + 128 + 128), 48f, 128f), string.Empty, "ItemTypeTab(Inactive)");
+				GUI.Button(new Rect(x - 5 + 443, y + 128 + 128 + 128 + 128, 48f, 128f), string.Empty, "ItemTypeTab(Inactive)");
 			}
-			if (ShopInterface.typeTabCurrentIndex != 0 && GUI.Button(new Rect((float)(x - 5 + 443), (float)y, 48f, 128f), GuiInterface.Textures[162], "ItemTypeTab(Inactive)"))
+			if (ShopInterface.typeTabCurrentIndex != 0 && GUI.Button(new Rect(x - 5 + 443, y, 48f, 128f), GuiInterface.Textures[162], "ItemTypeTab(Inactive)"))
 			{
 				ShopInterface.typeTabCurrentIndex = 0;
 				ShopInterface.FilterItems(ItemTemplate.ItemBasicType.None, true, false);
@@ -299,19 +299,19 @@ public class ShopInterface
 			switch (ShopInterface.typeTabCurrentIndex)
 			{
 			case 1:
-				GUI.Button(new Rect((float)(x - 5 + 443 + 2), (float)(y + 128), 48f, 128f), GuiInterface.Textures[134], "ItemTypeTab(Active)");
+				GUI.Button(new Rect(x - 5 + 443 + 2, y + 128, 48f, 128f), GuiInterface.Textures[134], "ItemTypeTab(Active)");
 				break;
 			case 2:
-				GUI.Button(new Rect((float)(x - 5 + 443 + 2), (float)(y + 128 + 128), 48f, 128f), GuiInterface.Textures[136], "ItemTypeTab(Active)");
+				GUI.Button(new Rect(x - 5 + 443 + 2, y + 128 + 128, 48f, 128f), GuiInterface.Textures[136], "ItemTypeTab(Active)");
 				break;
 			case 3:
-				GUI.Button(new Rect((float)(x - 5 + 443 + 2), (float)(y + 128 + 128 + 128), 48f, 128f), GuiInterface.Textures[133], "ItemTypeTab(Active)");
+				GUI.Button(new Rect(x - 5 + 443 + 2, y + 128 + 128 + 128, 48f, 128f), GuiInterface.Textures[133], "ItemTypeTab(Active)");
 				break;
 			case 4:
-				GUI.Button(new Rect((float)(x - 5 + 443 + 2), (float)(y + 128 + 128 + 128 + 128), 48f, 128f), GuiInterface.Textures[135], "ItemTypeTab(Active)");
+				GUI.Button(new Rect(x - 5 + 443 + 2, y + 128 + 128 + 128 + 128, 48f, 128f), GuiInterface.Textures[135], "ItemTypeTab(Active)");
 				break;
 			case 0:
-				GUI.Button(new Rect((float)(x - 5 + 443 + 2), (float)y, 48f, 128f), GuiInterface.Textures[162], "ItemTypeTab(Active)");
+				GUI.Button(new Rect(x - 5 + 443 + 2, y, 48f, 128f), GuiInterface.Textures[162], "ItemTypeTab(Active)");
 				break;
 			}
 		}
@@ -322,7 +322,7 @@ public class ShopInterface
 		}
 		if (ShopInterface.items.Count / 5 + ((ShopInterface.items.Count % 5 > 0) ? 1 : 0) != 0)
 		{
-			GUI.Label(new Rect((float)x, (float)(y + 40 + 5 - 33), 443f, 50f), string.Concat(new object[]
+			GUI.Label(new Rect(x, y + 40 + 5 - 33, 443f, 50f), string.Concat(new object[]
 			{
 				"<color=#dab876>",
 				ShopInterface.ListIndex + 1,
@@ -335,18 +335,18 @@ public class ShopInterface
 		{
 			Drawing.DrawTexture(x + 221 - 40, y, GuiInterface.Textures[142]);
 			Drawing.DrawTexture(x + 221 + 40 - 20, y, GuiInterface.Textures[143]);
-			if (GUI.Button(new Rect((float)x, (float)y, 211f, 50f), string.Empty, "ItemText"))
+			if (GUI.Button(new Rect(x, y, 211f, 50f), string.Empty, "ItemText"))
 			{
 				ShopInterface.ListIndex--;
 			}
-			if (GUI.Button(new Rect((float)(x + 221 + 10), (float)y, 171f, 50f), string.Empty, "ItemText"))
+			if (GUI.Button(new Rect(x + 221 + 10, y, 171f, 50f), string.Empty, "ItemText"))
 			{
 				ShopInterface.ListIndex++;
 			}
 		}
 		if (StartGame.Player1.Status == Mob.BasicStatus.OnLocation || StartGame.Player1.Status == Mob.BasicStatus.AfterBattle)
 		{
-			if (GUI.Button(new Rect((float)(x - 43 + 443), (float)(y + 7), 40f, 40f), GuiInterface.Textures[194], "label"))
+			if (GUI.Button(new Rect(x - 43 + 443, y + 7, 40f, 40f), GuiInterface.Textures[194], "label"))
 			{
 				GuiInterface.CurrentTab = string.Empty;
 			}
@@ -384,7 +384,7 @@ public class ShopInterface
 		{
 			while (index < end)
 			{
-				if (GUI.Button(new Rect((float)x, (float)(y + 40 + 120 * (index - 5 * ShopInterface.ListIndex) + 1), 443f, 120f), string.Empty, "SpecialTapButton"))
+				if (GUI.Button(new Rect(x, y + 40 + 120 * (index - 5 * ShopInterface.ListIndex) + 1, 443f, 120f), string.Empty, "SpecialTapButton"))
 				{
 					if (ShopInterface.dealTypeTabCurrentIndex == 0)
 					{
@@ -409,11 +409,11 @@ public class ShopInterface
 					if (ShopInterface.dealTypeTabCurrentIndex == 1)
 					{
 						int temp = index;
-						DialogBox.AddDialogBox(string.Format("<size=18>" + Localization.GetPhrase("sellDialog") + "</size>", ShopInterface.items[index].Name, Mathf.Round((float)ShopInterface.items[index].Price * Shop.Self.SellK)), Localization.GetPhrase("yes").ToUpper(), delegate
+						DialogBox.AddDialogBox(string.Format("<size=18>" + Localization.GetPhrase("sellDialog") + "</size>", ShopInterface.items[index].Name, Mathf.Round(ShopInterface.items[index].Price * Shop.Self.SellK)), Localization.GetPhrase("yes").ToUpper(), delegate
 						{
 							Shop.Self.AddSelledItem(ShopInterface.items[temp]);
 							StartGame.Player1.SelfInventory.RemoveItem(ShopInterface.items[temp]);
-							StartGame.Player1.Gold += Mathf.RoundToInt((float)ShopInterface.items[temp].Price * Shop.Self.SellK);
+							StartGame.Player1.Gold += Mathf.RoundToInt(ShopInterface.items[temp].Price * Shop.Self.SellK);
 							ShopInterface.UpdateInfo();
 						}, Localization.GetPhrase("no").ToUpper(), null, 5, 2, null);
 					}
@@ -495,7 +495,7 @@ public class ShopInterface
 								{
 									StartGame.Player1.Gold -= ShopInterface.items[temp].UpgradeCost;
 									ShopInterface.items[temp].UpgradeUp();
-									if (UnityEngine.Random.value < (float)(ShopInterface.items[temp].Upgrade - 9) * 0.1f)
+									if (UnityEngine.Random.value < (ShopInterface.items[temp].Upgrade - 9) * 0.1f)
 									{
 										StartGame.Player1.SelfInventory.ItemRemove(ShopInterface.items[temp]);
 										StartGame.Player1.SelfInventory.RemoveItem(ShopInterface.items[temp]);
@@ -517,15 +517,15 @@ public class ShopInterface
 					}
 				}
 				Drawing.DrawTexture(x + 10 + 200 + 100 + 10 + 5, y + 40 + 120 * (index - 5 * ShopInterface.ListIndex) + 5 + 20, GuiInterface.ItemTypeTextures[ItemTemplate.ItemBodypart.UnConverter(ShopInterface.items[index].Bodypart)]);
-				GUI.Label(new Rect((float)(x + 10 + 5), (float)(y + 40 + 120 * (index - 5 * ShopInterface.ListIndex) + 5), 110f, 110f), GuiInterface.GetItemPreviewTexture(ShopInterface.items[index].Template.PreviewName));
+				GUI.Label(new Rect(x + 10 + 5, y + 40 + 120 * (index - 5 * ShopInterface.ListIndex) + 5, 110f, 110f), GuiInterface.GetItemPreviewTexture(ShopInterface.items[index].Template.PreviewName));
 				if (ShopInterface.dealTypeTabCurrentIndex == 2 || ShopInterface.dealTypeTabCurrentIndex == 3)
 				{
 					if (StartGame.Player1.SelfInventory.CheckItemIsEquipped(ShopInterface.items[index]))
 					{
-						GUI.Label(new Rect((float)(x - 40 + 50), (float)(y + 40 + 120 * (index - 5 * ShopInterface.ListIndex) + 5), 42f, 43f), GuiInterface.Textures[163]);
+						GUI.Label(new Rect(x - 40 + 50, y + 40 + 120 * (index - 5 * ShopInterface.ListIndex) + 5, 42f, 43f), GuiInterface.Textures[163]);
 					}
 				}
-				GUI.Label(new Rect((float)(x + 10 + 120), (float)(y + 40 + 120 * (index - 5 * ShopInterface.ListIndex) + 5), 310f, 120f), "<size=15><color=#dab876>" + ShopInterface.items[index].Name + "</color></size>", "ItemText");
+				GUI.Label(new Rect(x + 10 + 120, y + 40 + 120 * (index - 5 * ShopInterface.ListIndex) + 5, 310f, 120f), "<size=15><color=#dab876>" + ShopInterface.items[index].Name + "</color></size>", "ItemText");
 				ShopInterface.EquipmentTooltipText(x + 10 + 120 - 240, y + 40 + 120 * (index - 5 * ShopInterface.ListIndex) + 15 - 100, ShopInterface.items[index]);
 				index++;
 			}
@@ -542,7 +542,7 @@ public class ShopInterface
 			}
 			else
 			{
-				GUI.DrawTexture(new Rect((float)x, (float)(y + 12), 19f, -12f), GuiInterface.Textures[139]);
+				GUI.DrawTexture(new Rect(x, y + 12, 19f, -12f), GuiInterface.Textures[139]);
 			}
 		}
 		else if (equppedItemParam < currentItemParam)
@@ -553,7 +553,7 @@ public class ShopInterface
 			}
 			else
 			{
-				GUI.DrawTexture(new Rect((float)x, (float)(y + 12), 19f, -12f), GuiInterface.Textures[140]);
+				GUI.DrawTexture(new Rect(x, y + 12, 19f, -12f), GuiInterface.Textures[140]);
 			}
 		}
 	}
@@ -562,33 +562,33 @@ public class ShopInterface
 	{
 		if (item.Type1 == ItemTemplate.ItemBasicType.UsedItem)
 		{
-			GUI.Label(new Rect((float)(0 + x + 250 - 10), (float)(y + 175 - 18 - 18 - 18 - 18), 200f, 70f), "<size=14><color=#386db4>" + item.Description + "</color></size>", "LeftText");
+			GUI.Label(new Rect(0 + x + 250 - 10, y + 175 - 18 - 18 - 18 - 18, 200f, 70f), "<size=14><color=#386db4>" + item.Description + "</color></size>", "LeftText");
 		}
 		if (item.Type1 == ItemTemplate.ItemBasicType.Weapon)
 		{
-			GUI.Label(new Rect((float)(0 + x + 250 - 10), (float)(y + 175 - 18 - 18 - 18 - 18), 200f, 30f), "<size=14><color=#386db4>" + Localization.GetPhrase("dmg") + ":</color></size>", "LeftText");
-			GUI.Label(new Rect((float)(0 + x - 190), (float)(y + 175 - 18 - 18 - 18 - 18), 585f, 30f), "<size=15>" + item.DamageToString() + "</size>", "RightText");
+			GUI.Label(new Rect(0 + x + 250 - 10, y + 175 - 18 - 18 - 18 - 18, 200f, 30f), "<size=14><color=#386db4>" + Localization.GetPhrase("dmg") + ":</color></size>", "LeftText");
+			GUI.Label(new Rect(0 + x - 190, y + 175 - 18 - 18 - 18 - 18, 585f, 30f), "<size=15>" + item.DamageToString() + "</size>", "RightText");
 			ShopInterface.DrawArrow(x + 395, y + 116, (int)StartGame.Player1.SelfInventory.GetEquppedItemBySlots(item.Bodypart).AverageDamage(), (int)item.AverageDamage(), false);
-			GUI.Label(new Rect((float)(0 + x + 250 - 10), (float)(y + 175 - 18 - 18 - 18), 200f, 30f), "<size=14><color=#386db4>" + Localization.GetPhrase("spcost") + ":</color></size>", "LeftText");
-			GUI.Label(new Rect((float)(0 + x - 190), (float)(y + 175 - 18 - 18 - 18), 585f, 30f), "<size=15>" + item.SPCost() + "</size>", "RightText");
+			GUI.Label(new Rect(0 + x + 250 - 10, y + 175 - 18 - 18 - 18, 200f, 30f), "<size=14><color=#386db4>" + Localization.GetPhrase("spcost") + ":</color></size>", "LeftText");
+			GUI.Label(new Rect(0 + x - 190, y + 175 - 18 - 18 - 18, 585f, 30f), "<size=15>" + item.SPCost() + "</size>", "RightText");
 			ShopInterface.DrawArrow(x + 395, y + 116 + 18, StartGame.Player1.SelfInventory.GetEquppedItemBySlots(item.Bodypart).SPCost(), item.SPCost(), true);
-			GUI.Label(new Rect((float)(0 + x + 250 - 10), (float)(y + 175 - 18 - 18), 200f, 30f), "<size=14><color=#386db4>" + Localization.GetPhrase("attack") + ":</color></size>", "LeftText");
-			GUI.Label(new Rect((float)(0 + x - 190), (float)(y + 175 - 18 - 18), 585f, 30f), "<size=15>" + ((item.Attack() > 0) ? "+" : string.Empty) + item.Attack() + "</size>", "RightText");
+			GUI.Label(new Rect(0 + x + 250 - 10, y + 175 - 18 - 18, 200f, 30f), "<size=14><color=#386db4>" + Localization.GetPhrase("attack") + ":</color></size>", "LeftText");
+			GUI.Label(new Rect(0 + x - 190, y + 175 - 18 - 18, 585f, 30f), "<size=15>" + ((item.Attack() > 0) ? "+" : string.Empty) + item.Attack() + "</size>", "RightText");
 			ShopInterface.DrawArrow(x + 395, y + 116 + 18 + 18, StartGame.Player1.SelfInventory.GetEquppedItemBySlots(item.Bodypart).Attack(), item.Attack(), false);
-			GUI.Label(new Rect((float)(0 + x + 250 - 10), (float)(y + 175 - 18), 200f, 30f), "<size=14><color=#386db4>" + Localization.GetPhrase("speed") + ":</color></size>", "LeftText");
-			GUI.Label(new Rect((float)(0 + x - 190), (float)(y + 175 - 18), 585f, 30f), "<size=15>" + item.Speed.ToString("0.##") + "</size>", "RightText");
+			GUI.Label(new Rect(0 + x + 250 - 10, y + 175 - 18, 200f, 30f), "<size=14><color=#386db4>" + Localization.GetPhrase("speed") + ":</color></size>", "LeftText");
+			GUI.Label(new Rect(0 + x - 190, y + 175 - 18, 585f, 30f), "<size=15>" + item.Speed.ToString("0.##") + "</size>", "RightText");
 			ShopInterface.DrawArrow(x + 395, y + 116 + 18 + 18 + 18, (int)(StartGame.Player1.SelfInventory.GetEquppedItemBySlots(item.Bodypart).Speed * 100), (int)(item.Speed * 100), false);
 		}
 		if (item.Type1 == ItemTemplate.ItemBasicType.Armor)
 		{
-			GUI.Label(new Rect((float)(0 + x + 250 - 10), (float)(y + 175 - 18 - 18 - 18 - 18), 200f, 30f), "<size=14><color=#386db4>" + Localization.GetPhrase("dmgabsorb") + ":</color></size>", "LeftText");
-			GUI.Label(new Rect((float)(0 + x - 190), (float)(y + 175 - 18 - 18 - 18 - 18), 585f, 30f), "<size=15>" + item.DamageAbsorption + "</size>", "RightText");
+			GUI.Label(new Rect(0 + x + 250 - 10, y + 175 - 18 - 18 - 18 - 18, 200f, 30f), "<size=14><color=#386db4>" + Localization.GetPhrase("dmgabsorb") + ":</color></size>", "LeftText");
+			GUI.Label(new Rect(0 + x - 190, y + 175 - 18 - 18 - 18 - 18, 585f, 30f), "<size=15>" + item.DamageAbsorption + "</size>", "RightText");
 			ShopInterface.DrawArrow(x + 395, y + 116, StartGame.Player1.SelfInventory.GetEquppedItemBySlots(item.Bodypart).DamageAbsorption, item.DamageAbsorption, false);
 		}
 		if (item.Type1 == ItemTemplate.ItemBasicType.Shield)
 		{
-			GUI.Label(new Rect((float)(0 + x + 250 - 10), (float)(y + 175 - 18 - 18 - 18 - 18), 200f, 30f), "<size=14><color=#386db4>" + Localization.GetPhrase("defence") + ":</color></size>", "LeftText");
-			GUI.Label(new Rect((float)(0 + x - 190), (float)(y + 175 - 18 - 18 - 18 - 18), 585f, 30f), "<size=15>" + item.Defence() + "</size>", "RightText");
+			GUI.Label(new Rect(0 + x + 250 - 10, y + 175 - 18 - 18 - 18 - 18, 200f, 30f), "<size=14><color=#386db4>" + Localization.GetPhrase("defence") + ":</color></size>", "LeftText");
+			GUI.Label(new Rect(0 + x - 190, y + 175 - 18 - 18 - 18 - 18, 585f, 30f), "<size=15>" + item.Defence() + "</size>", "RightText");
 			ShopInterface.DrawArrow(x + 395, y + 116, StartGame.Player1.SelfInventory.GetEquppedItemBySlots(item.Bodypart).Defence(), item.Defence(), false);
 		}
 		if (ShopInterface.dealTypeTabCurrentIndex == 0)
@@ -596,28 +596,28 @@ public class ShopInterface
 			Drawing.DrawTexture(x - 40 + 50 + 350 - 10 - 120 + 240, y + 5 + 50 + 100 - 15, GuiInterface.Textures[191]);
 			if (item.Price <= StartGame.Player1.Gold)
 			{
-				GUI.Label(new Rect((float)(0 + x - 30 - 20), (float)(y + 70 + 30 + 30), 585f, 30f), "<color=#dab876><size=20>" + item.Price + "</size></color>", "RightText");
+				GUI.Label(new Rect(0 + x - 30 - 20, y + 70 + 30 + 30, 585f, 30f), "<color=#dab876><size=20>" + item.Price + "</size></color>", "RightText");
 			}
 			else
 			{
-				GUI.Label(new Rect((float)(0 + x - 30 - 20), (float)(y + 70 + 30 + 30), 585f, 30f), "<color=red><size=20>" + item.Price + "</size></color>", "RightText");
+				GUI.Label(new Rect(0 + x - 30 - 20, y + 70 + 30 + 30, 585f, 30f), "<color=red><size=20>" + item.Price + "</size></color>", "RightText");
 			}
 		}
 		if (ShopInterface.dealTypeTabCurrentIndex == 1)
 		{
 			Drawing.DrawTexture(x - 40 + 50 + 350 - 10 - 120 + 240, y + 5 + 50 + 100 - 15, GuiInterface.Textures[191]);
-			GUI.Label(new Rect((float)(0 + x - 30 - 20), (float)(y + 70 + 30 + 30), 585f, 30f), "<color=#dab876><size=20>" + Mathf.Round((float)item.Price * Shop.Self.SellK) + "</size></color>", "RightText");
+			GUI.Label(new Rect(0 + x - 30 - 20, y + 70 + 30 + 30, 585f, 30f), "<color=#dab876><size=20>" + Mathf.Round(item.Price * Shop.Self.SellK) + "</size></color>", "RightText");
 		}
 		if (ShopInterface.dealTypeTabCurrentIndex == 2 && ShopInterface._type == 2 && item.CurrentDurabilityFactor() < 1f)
 		{
 			Drawing.DrawTexture(x - 40 + 50 + 350 - 10 - 120 + 240, y + 5 + 50 + 100 - 15, GuiInterface.Textures[191]);
 			if (item.RepairCost <= StartGame.Player1.Gold)
 			{
-				GUI.Label(new Rect((float)(0 + x - 30 - 20), (float)(y + 70 + 30 + 30), 585f, 30f), "<color=#dab876><size=20>" + item.RepairCost + "</size></color>", "RightText");
+				GUI.Label(new Rect(0 + x - 30 - 20, y + 70 + 30 + 30, 585f, 30f), "<color=#dab876><size=20>" + item.RepairCost + "</size></color>", "RightText");
 			}
 			else
 			{
-				GUI.Label(new Rect((float)(0 + x - 30 - 20), (float)(y + 70 + 30 + 30), 585f, 30f), "<color=red><size=20>" + item.RepairCost + "</size></color>", "RightText");
+				GUI.Label(new Rect(0 + x - 30 - 20, y + 70 + 30 + 30, 585f, 30f), "<color=red><size=20>" + item.RepairCost + "</size></color>", "RightText");
 			}
 		}
 		if (ShopInterface.dealTypeTabCurrentIndex == 3 && ShopInterface._type == 2)
@@ -625,14 +625,14 @@ public class ShopInterface
 			Drawing.DrawTexture(x - 40 + 50 + 350 - 10 - 120 + 240, y + 5 + 50 + 100 - 15, GuiInterface.Textures[191]);
 			if (item.UpgradeCost <= StartGame.Player1.Gold)
 			{
-				GUI.Label(new Rect((float)(0 + x - 30 - 20), (float)(y + 70 + 30 + 30), 585f, 30f), "<color=#dab876><size=20>" + item.UpgradeCost + "</size></color>", "RightText");
+				GUI.Label(new Rect(0 + x - 30 - 20, y + 70 + 30 + 30, 585f, 30f), "<color=#dab876><size=20>" + item.UpgradeCost + "</size></color>", "RightText");
 			}
 			else
 			{
-				GUI.Label(new Rect((float)(0 + x - 30 - 20), (float)(y + 70 + 30 + 30), 585f, 30f), "<color=red><size=20>" + item.UpgradeCost + "</size></color>", "RightText");
+				GUI.Label(new Rect(0 + x - 30 - 20, y + 70 + 30 + 30, 585f, 30f), "<color=red><size=20>" + item.UpgradeCost + "</size></color>", "RightText");
 			}
 		}
-		GUI.Label(new Rect((float)(0 + x - 30 - 20 - 10), (float)(y + 175 - 18 - 18 - 18 - 18), 585f, 30f), "<size=13>" + Localization.GetPhrase("weight") + ": " + item.Weight.ToString() + "</size>", "RightText");
+		GUI.Label(new Rect(0 + x - 30 - 20 - 10, y + 175 - 18 - 18 - 18 - 18, 585f, 30f), "<size=13>" + Localization.GetPhrase("weight") + ": " + item.Weight.ToString() + "</size>", "RightText");
 		if (item.Type1 != ItemTemplate.ItemBasicType.UsedItem)
 		{
 			ShopInterface.DrawArrow(x + 395 + 135, y + 116, StartGame.Player1.SelfInventory.GetEquppedItemBySlots(item.Bodypart).Weight, item.Weight, true);
@@ -640,9 +640,9 @@ public class ShopInterface
 		if (item.Durability > 0)
 		{
 			ShopInterface.DrawArrow(x + 395 + 135, y + 116 + 18 + 18 + 18 + 18, StartGame.Player1.SelfInventory.GetEquppedItemBySlots(item.Bodypart).Durability, item.Durability, false);
-			if ((float)item.BadDurabilityFactor() >= 1f)
+			if (item.BadDurabilityFactor() >= 1f)
 			{
-				GUI.Label(new Rect((float)(0 + x - 30 - 20 - 5), (float)(y + 70 + 180 - 75), 585f, 30f), string.Concat(new object[]
+				GUI.Label(new Rect(0 + x - 30 - 20 - 5, y + 70 + 180 - 75, 585f, 30f), string.Concat(new object[]
 				{
 					"<size=13>",
 					Localization.GetPhrase("durability"),
@@ -655,7 +655,7 @@ public class ShopInterface
 			}
 			else
 			{
-				GUI.Label(new Rect((float)(0 + x - 30 - 20 - 5), (float)(y + 70 + 180 - 75), 585f, 30f), string.Concat(new object[]
+				GUI.Label(new Rect(0 + x - 30 - 20 - 5, y + 70 + 180 - 75, 585f, 30f), string.Concat(new object[]
 				{
 					"<size=13>",
 					Localization.GetPhrase("durability"),
@@ -674,16 +674,16 @@ public class ShopInterface
 				Item itemByItemId = StartGame.Player1.SelfInventory.GetItemByItemId(item.ItemId);
 				if (itemByItemId != null)
 				{
-					GUI.Label(new Rect((float)(0 + x - 30 - 20 - 5), (float)(y + 70 + 180 - 75), 585f, 30f), "<size=13>" + Localization.GetPhrase("quantity") + ": " + itemByItemId.Quantity + "</size>", "RightText");
+					GUI.Label(new Rect(0 + x - 30 - 20 - 5, y + 70 + 180 - 75, 585f, 30f), "<size=13>" + Localization.GetPhrase("quantity") + ": " + itemByItemId.Quantity + "</size>", "RightText");
 				}
 				else
 				{
-					GUI.Label(new Rect((float)(0 + x - 30 - 20 - 5), (float)(y + 70 + 180 - 75), 585f, 30f), "<size=13>" + Localization.GetPhrase("quantity") + ": " + 0 + "</size>", "RightText");
+					GUI.Label(new Rect(0 + x - 30 - 20 - 5, y + 70 + 180 - 75, 585f, 30f), "<size=13>" + Localization.GetPhrase("quantity") + ": " + 0 + "</size>", "RightText");
 				}
 			}
 			else
 			{
-				GUI.Label(new Rect((float)(0 + x - 30 - 20 - 5), (float)(y + 70 + 180 - 75), 585f, 30f), "<size=13>" + Localization.GetPhrase("quantity") + ": " + item.Quantity + "</size>", "RightText");
+				GUI.Label(new Rect(0 + x - 30 - 20 - 5, y + 70 + 180 - 75, 585f, 30f), "<size=13>" + Localization.GetPhrase("quantity") + ": " + item.Quantity + "</size>", "RightText");
 			}
 		}
 	}

@@ -160,7 +160,7 @@ public class CharacterSetup
 
 	private int GetUpCost()
 	{
-		return (int)(500f * Mathf.Pow(1.1f,(float)StartGame.Player1.Lvl));
+		return (int)(500f * Mathf.Pow(1.1f,StartGame.Player1.Lvl));
 	}
 
 	private int GetMaxStat()
@@ -172,8 +172,8 @@ public class CharacterSetup
 	{
 		string @string = string.Empty;
 		GUI.color = Color.gray;
-		GUI.DrawTexture(new Rect(237f,(float)(y + 31),3f,17f),GuiInterface.Textures[180]);
-		GUI.DrawTexture(new Rect((float)(241 + 11 * this.GetMaxStat()),(float)(y + 31),3f,17f),GuiInterface.Textures[180]);
+		GUI.DrawTexture(new Rect(237f,y + 31,3f,17f),GuiInterface.Textures[180]);
+		GUI.DrawTexture(new Rect(241 + 11 * this.GetMaxStat(),y + 31,3f,17f),GuiInterface.Textures[180]);
 		GUI.color = Color.white;
 		for(int i = 0; i < this.GetMaxStat(); i++)
 		{

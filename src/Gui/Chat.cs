@@ -37,7 +37,7 @@ public class Chat : MonoBehaviour
 
 	private float scrollTimer;
 
-	private Vector2 position = new Vector2(0f,(float)(Screen.height - 225));
+	private Vector2 position = new Vector2(0f,Screen.height - 225);
 
 	private void Start()
 	{
@@ -49,14 +49,14 @@ public class Chat : MonoBehaviour
 		int[] ints = info.GetInts("position");
 		if(ints.Length == 2)
 		{
-			this.position.x = (float)ints[0];
-			this.position.y = (float)ints[1];
+			this.position.x = ints[0];
+			this.position.y = ints[1];
 		}
 		ints = info.GetInts("size");
 		if(ints.Length == 2)
 		{
-			this.width = (float)ints[0];
-			this.height = (float)ints[1];
+			this.width = ints[0];
+			this.height = ints[1];
 		}
 	}
 
@@ -85,8 +85,8 @@ public class Chat : MonoBehaviour
 	{
 		if(StartGame.Player1.Status == Mob.BasicStatus.InTown || StartGame.Player1.Status == Mob.BasicStatus.MiniLobby)
 		{
-			this.position.x = (float)(Screen.width - 30 - 410);
-			this.position.y = (float)(Screen.height - 200);
+			this.position.x = Screen.width - 30 - 410;
+			this.position.y = Screen.height - 200;
 			if(StartGame.UserType == 0)
 			{
 				this.logType = 3;
@@ -95,7 +95,7 @@ public class Chat : MonoBehaviour
 		else
 		{
 			this.position.x = 10f;
-			this.position.y = (float)(Screen.height - 160);
+			this.position.y = Screen.height - 160;
 		}
 		GUI.skin = this.skin;
 		GUI.color = new Color(0f,0f,0f,0.5f);
@@ -239,9 +239,9 @@ public class Chat : MonoBehaviour
 
 	private void SetPositionLimit()
 	{
-		if((float)Screen.width - this.width - 50f < this.position.x)
+		if(Screen.width - this.width - 50f < this.position.x)
 		{
-			this.position.x = (float)Screen.width - this.width - 50f;
+			this.position.x = Screen.width - this.width - 50f;
 		}
 		if(this.position.x < 10f)
 		{
@@ -251,9 +251,9 @@ public class Chat : MonoBehaviour
 		{
 			this.position.y = 10f;
 		}
-		if((float)Screen.height - this.height - 50f < this.position.y)
+		if(Screen.height - this.height - 50f < this.position.y)
 		{
-			this.position.y = (float)Screen.height - this.height - 50f;
+			this.position.y = Screen.height - this.height - 50f;
 		}
 	}
 

@@ -431,7 +431,7 @@ public class Location
 				if (whom.Player.HP - damage <= 0)
 				{
 					whom.GO.GetComponent<BattleScene>().SetImpulse((whom.GO.transform.position - GO.transform.position).normalized, where,
-						Mathf.Max(2000, Mathf.Min(10000, 2000 + currentWeapon.Weight * Player.Strength * 6 + damage * 2 - (float)whom.Player.MaxHP)),
+						Mathf.Max(2000, Mathf.Min(10000, 2000 + currentWeapon.Weight * Player.Strength * 6 + damage * 2 - whom.Player.MaxHP)),
 						forPanic, GO.transform);
 
 					HitAction += () =>
@@ -440,9 +440,9 @@ public class Location
 						{
 							new Timer(() =>
 							{
-								AddGold.Set(StartGame.Player1.Gold, (int)((1 + (damage - (float)whom.Player.HP) / (float)whom.Player.MaxHP * 0.2f) * whom.Player.Gold));
-								StartGame.Player1.Gold += (int)((1 + (damage - (float)whom.Player.HP) / (float)whom.Player.MaxHP * 0.2f) * whom.Player.Gold);
-								StartGame.Player1.ShopExp += (1 + (damage - (float)whom.Player.HP) / (float)whom.Player.MaxHP * 0.2f) * whom.Player.Gold * 0.001f;
+								AddGold.Set(StartGame.Player1.Gold, (int)((1 + (damage - whom.Player.HP) / whom.Player.MaxHP * 0.2f) * whom.Player.Gold));
+								StartGame.Player1.Gold += (int)((1 + (damage - whom.Player.HP) / whom.Player.MaxHP * 0.2f) * whom.Player.Gold);
+								StartGame.Player1.ShopExp += (1 + (damage - whom.Player.HP) / whom.Player.MaxHP * 0.2f) * whom.Player.Gold * 0.001f;
 							}, 0.5f);
 
 							ItemTemplate tempTemplate = null;
@@ -1524,8 +1524,8 @@ public class Location
 		{
 			if (GUI.tooltip.Contains("@souldestr"))
 			{
-				hpcost = (int)(StartGame.Player1.AttackSpCost * 2);
-				spcost = (int)(StartGame.Player1.AttackSpCost * 2);
+				hpcost = StartGame.Player1.AttackSpCost * 2;
+				spcost = StartGame.Player1.AttackSpCost * 2;
 				timecost = StartGame.Player1.AttackTime;
 			}
 			else if (GUI.tooltip.Contains("@powerattack"))
@@ -1563,8 +1563,8 @@ public class Location
 		if (hpcost > 0)
 		{
 			GUI.color = Color.yellow;
-			GUI.DrawTexture(new Rect(StartGame.FakeScreen.halfWidth - 301 + 602.0f * StartGame.Player1.PercentHp - Mathf.Min(602.0f * StartGame.Player1.PercentHp, 602 * hpcost / (float)StartGame.Player1.MaxHP),
-				StartGame.FakeScreen.height - 54, Mathf.Min(602.0f * StartGame.Player1.PercentHp, 602 * hpcost / (float)StartGame.Player1.MaxHP), 16), GuiInterface.Textures[(int)GuiInterface.Drawings.BigLifeBarCostVisualise]);
+			GUI.DrawTexture(new Rect(StartGame.FakeScreen.halfWidth - 301 + 602.0f * StartGame.Player1.PercentHp - Mathf.Min(602.0f * StartGame.Player1.PercentHp, 602 * hpcost / StartGame.Player1.MaxHP),
+				StartGame.FakeScreen.height - 54, Mathf.Min(602.0f * StartGame.Player1.PercentHp, 602 * hpcost / StartGame.Player1.MaxHP), 16), GuiInterface.Textures[(int)GuiInterface.Drawings.BigLifeBarCostVisualise]);
 			GUI.color = Color.white;
 			GUI.Label(new Rect(StartGame.FakeScreen.halfWidth - 400, StartGame.FakeScreen.height - 62, 800, 60), "<size=18>" + StartGame.Player1.HP + " / " + StartGame.Player1.MaxHP + " -" + hpcost + "</size>");
 		}
@@ -1583,8 +1583,8 @@ public class Location
 			{
 				GUI.color = Color.red;
 			}
-			GUI.DrawTexture(new Rect(StartGame.FakeScreen.halfWidth - 301 + 602.0f * StartGame.Player1.PercentSp - Mathf.Min(602.0f * StartGame.Player1.PercentSp, 602 * spcost / (float)StartGame.Player1.MaxSP),
-			 StartGame.FakeScreen.height - 54 + 18, Mathf.Min(602.0f * StartGame.Player1.PercentSp, 602 * spcost / (float)StartGame.Player1.MaxSP), 16), GuiInterface.Textures[(int)GuiInterface.Drawings.BigLifeBarCostVisualise]);
+			GUI.DrawTexture(new Rect(StartGame.FakeScreen.halfWidth - 301 + 602.0f * StartGame.Player1.PercentSp - Mathf.Min(602.0f * StartGame.Player1.PercentSp, 602 * spcost / StartGame.Player1.MaxSP),
+			 StartGame.FakeScreen.height - 54 + 18, Mathf.Min(602.0f * StartGame.Player1.PercentSp, 602 * spcost / StartGame.Player1.MaxSP), 16), GuiInterface.Textures[(int)GuiInterface.Drawings.BigLifeBarCostVisualise]);
 			GUI.color = Color.white;
 			GUI.Label(new Rect(StartGame.FakeScreen.halfWidth - 400, StartGame.FakeScreen.height - 62 + 18, 800, 60), "<size=18>" + (int)StartGame.Player1.SP + " / " + StartGame.Player1.MaxSP + " -" + spcost + "</size>");
 		}
@@ -1596,7 +1596,7 @@ public class Location
 		if (timecost > 0)
 		{
 			GUI.color = Color.yellow;
-			GUI.DrawTexture(new Rect(StartGame.FakeScreen.halfWidth - 301, StartGame.FakeScreen.height - 54 + 18 + 18, Mathf.Min(602, 602 * timecost / (float)maxTime), 16), 
+			GUI.DrawTexture(new Rect(StartGame.FakeScreen.halfWidth - 301, StartGame.FakeScreen.height - 54 + 18 + 18, Mathf.Min(602, 602 * timecost / maxTime), 16), 
 				GuiInterface.Textures[(int)GuiInterface.Drawings.BigLifeBarCostVisualise]);
 			GUI.color = Color.white;
 			GUI.Label(new Rect(StartGame.FakeScreen.halfWidth - 400, StartGame.FakeScreen.height - 62 + 18 + 18, 800, 60), "<size=18>+" + timecost + "</size>");
