@@ -24,7 +24,7 @@ public class ChatStrings
 		public void AddString(string text)
 		{
 			this.changed = true;
-			FirstString(text,44, this.list);
+			FirstString(text,simbolsInString, this.list);
 		}
 	}
 
@@ -34,29 +34,29 @@ public class ChatStrings
 
 	private static void FirstString(string text,int sumbols, List<string> stringList)
 	{
-		int[] array = System.Globalization.StringInfo.ParseCombiningCharacters(text);
-		int num = 0;
-		for (int i = 0; i < array.Length; i++)
+		int[] elements = System.Globalization.StringInfo.ParseCombiningCharacters(text);
+		int lastSpace = 0;
+		for (int i = 0; i < elements.Length; i++)
 		{
-			if (text[array[i]] == '\0')
+			if (text[elements[i]] == '\0')
 			{
 				stringList.Add(text);
 				return;
 			}
-			if (text[array[i]] == ' ')
+			if (text[elements[i]] == ' ')
 			{
-				num = i;
+				lastSpace = i;
 			}
 			if (i != 0 && i % sumbols == 0)
 			{
-				if (num > 0)
+				if (lastSpace > 0)
 				{
-					stringList.Add(text.Substring(0, array[num]));
-					FirstString(text.Substring(array[num] + 1), sumbols, stringList);
+					stringList.Add(text.Substring(0, elements[lastSpace]));
+					FirstString(text.Substring(elements[lastSpace] + 1), sumbols, stringList);
 					return;
 				}
-				stringList.Add(text.Substring(0, array[i]));
-				FirstString(text.Substring(array[i]), sumbols, stringList);
+				stringList.Add(text.Substring(0, elements[i]));
+				FirstString(text.Substring(elements[i]), sumbols, stringList);
 				return;
 			}
 		}
