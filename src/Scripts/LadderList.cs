@@ -7,7 +7,7 @@ public class LadderList
     string[] _names = {};
 
     int[] _exp = {};
-    string[] _names2 = {};
+    string[] _expNames = {};
 
     int CurrentTab;
 
@@ -16,13 +16,13 @@ public class LadderList
         
     }
 
-    public LadderList(int[] elos, string[] names, int[] exp, string[] names2)
+    public LadderList(int[] elos, string[] names, int[] exp, string[] expNames)
     {
         _elos = elos;
         _names = names;
 
         _exp = exp;
-         _names2 = names2;
+         _expNames = expNames;
 
          for (var i = 0; i < _exp.Length; i++)
          {
@@ -93,14 +93,14 @@ public class LadderList
         }
         else
         {
-             for (var i = 0; i < _names2.Length; i++)
+             for (var i = 0; i < _expNames.Length; i++)
             {
-                GUI.Label(new Rect(40, 130 + (_names2.Length - i - 1) * 29 - 2, 50, 50),
-                    (_names2.Length - i) + ".", "CreateCharText4");
-                GUI.Label(new Rect(40 + 60, 130 + (_names2.Length - i - 1) * 29 - 2, 443, 50), _names2[i],
+                GUI.Label(new Rect(40, 130 + (_expNames.Length - i - 1) * 29 - 2, 50, 50),
+                    (_expNames.Length - i) + ".", "CreateCharText4");
+                GUI.Label(new Rect(40 + 60, 130 + (_expNames.Length - i - 1) * 29 - 2, 443, 50), _expNames[i],
                     "CreateCharText2");
 
-                GUI.Label(new Rect(40 + 60 + 250, 130 + (_names2.Length - i - 1) * 29 - 2, 100, 50), _exp[i].ToString(),
+                GUI.Label(new Rect(40 + 60 + 250, 130 + (_expNames.Length - i - 1) * 29 - 2, 100, 50), _exp[i].ToString(),
                     "CreateCharText4");
                 
             }
