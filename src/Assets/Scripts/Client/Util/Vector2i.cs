@@ -15,7 +15,7 @@ public struct Vector2i
         y = v.y;
     }
 
-    public bool EqualsSS(Vector2i v)
+    public bool Equals(Vector2i v)
     {
         return v.x == x && v.y == y;
     }
@@ -104,12 +104,12 @@ public struct Vector2i
 
     public static bool operator ==(Vector2i one, Vector2i two)
     {
-        return one.EqualsSS(two);
+        return one.Equals(two);
     }
 
     public static bool operator !=(Vector2i one, Vector2i two)
     {
-        return !one.EqualsSS(two);
+        return !one.Equals(two);
     }
 
     public static Vector2i operator +(Vector2i one, Vector2i two)
